@@ -767,6 +767,24 @@ namespace SnipSnip.Forms {
             }
         }
 
+        internal bool CaptureLayeredWindows {
+            get {
+                return this.checkboxLayeredWindows.BooleanValue;
+            }
+            set {
+                this.checkboxLayeredWindows.BooleanValue = value;
+            }
+        }
+
+        internal bool CaptureMouseCursor {
+            get {
+                return this.checkboxCursor.BooleanValue;
+            }
+            set {
+                this.checkboxCursor.BooleanValue = value;
+            }
+        }
+
         internal Controls.ImagePanel ActiveCapture {
             get {
                 return this.ImagePanel;

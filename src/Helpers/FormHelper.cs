@@ -1,0 +1,104 @@
+namespace SnipSnip.Helpers
+{
+    using System.Drawing;
+    using System.Windows.Forms;
+    using SnipSnip.Forms;
+
+    /// <summary>
+    /// Shows the program's dialogs and hands their results on
+    /// </summary>
+    internal static class FormHelper
+    {
+        /// <summary>
+        /// Shows the options, then applies them to the main window
+        /// </summary>
+        internal static void CallOptionsDialog(MainWindow form)
+        {
+            using (var dialog = new DialogOptions())
+            {
+                dialog.ShowDialog(form);
+            }
+
+            form.LoadOptions();
+        }
+
+        internal static void CallAboutBoxDialog()
+        {
+            using (var dialog = new DialogAbout())
+            {
+                dialog.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// Shows the resize dialog
+        /// </summary>
+        /// <returns>The resized image, the same image when nothing changed, or null when there is no image</returns>
+        internal static Bitmap CallResizeDialog(Bitmap image)
+        {
+            if (image == null)
+            {
+                return null;
+            }
+
+            using (var dialog = new ToolDialogResize(image))
+            {
+                return dialog.ShowDialog() == DialogResult.OK ? dialog.ResizedImage : image;
+            }
+        }
+
+        /// <summary>
+        /// Shows the trim dialog
+        /// </summary>
+        /// <returns>The trimmed image, the same image when nothing changed, or null when there is no image</returns>
+        internal static Bitmap CallTrimDialog(Bitmap image)
+        {
+            if (image == null)
+            {
+                return null;
+            }
+
+            using (var dialog = new ToolDialogTrim(image))
+            {
+                return dialog.ShowDialog() == DialogResult.OK ? dialog.TrimmedImage : image;
+            }
+        }
+
+        /// <summary>
+        /// Lets the user select an area of the screen, which becomes the capture bounds
+        /// </summary>
+        internal static void CallOverlayForm()
+        {
+            using (var overlay = new CaptureFormOverlay())
+            {
+                overlay.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// Lets the user point at a window or an object to capture
+        /// </summary>
+        /// <returns><c>true</c> when something was chosen; <c>false</c> when cancelled</returns>
+        internal static bool CallObjectCapture(bool delay, bool window)
+        {
+            using (var objectCapture = new CaptureFormObjectHelper(delay, window))
+            {
+                return objectCapture.ShowDialog() == DialogResult.OK;
+            }
+        }
+
+        /// <summary>
+        /// Asks for the JPEG quality of the next save
+        /// </summary>
+        internal static void CallJpegQualityDialog()
+        {
+            using (var dialog = new DialogJpegQuality())
+            {
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    SaveHelper.Quality = dialog.Quality;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,40 @@
+namespace SnipSnip.Tests
+{
+    using System;
+    using System.Linq;
+    using System.Windows.Forms;
+    using Xunit;
+
+    public class StartTests
+    {
+        [Fact]
+        public void MainWindowStartsWithEveryRibbonCommandAndNoImage()
+        {
+            var window = Ui.NewMainWindow();
+            Ui.Run(() =>
+            {
+                var items = Menu(window).Items.Cast<ToolStripItem>().SelectMany(Flatten).ToList();
+                foreach (RibbonMarkupCommands command in Enum.GetValues(typeof(RibbonMarkupCommands)))
+                {
+                    Assert.Contains(items, item => item.Name == command.ToString() && item.Text.Length > 0);
+                }
+
+                Assert.Equal("* Untitled - SnipSnip", window.Text);
+                Assert.Equal("No image", Ui.Find<StatusStrip>(window, "StatusBarMainWindow").Items["StatusItemResolution"].Text);
+                window.Close();
+            });
+        }
+
+        internal static MenuStrip Menu(Form window)
+        {
+            return window.Controls.Find("ribbon", true).Single().Controls.OfType<MenuStrip>().Single();
+        }
+
+        private static System.Collections.Generic.IEnumerable<ToolStripItem> Flatten(ToolStripItem item)
+        {
+            var menuItem = item as ToolStripMenuItem;
+            var children = menuItem == null ? Enumerable.Empty<ToolStripItem>() : menuItem.DropDownItems.Cast<ToolStripItem>().SelectMany(Flatten);
+            return new[] { item }.Concat(children);
+        }
+    }
+}

@@ -1,0 +1,126 @@
+namespace SnipSnip.Tests
+{
+    using System;
+    using System.Drawing;
+    using System.Linq;
+    using System.Threading;
+    using System.Windows.Forms;
+    using SnipSnip.Forms;
+
+    /// <summary>
+    /// Runs the tests' WinForms code on one UI thread with a message loop, as the program runs,
+    /// and answers the dialogs the program opens.
+    /// </summary>
+    internal static class Ui
+    {
+        private static readonly Form Marshaller = Start();
+
+        /// <summary>Runs the action on the UI thread and waits for it.</summary>
+        internal static void Run(Action action)
+        {
+            Exception failure = null;
+            Marshaller.Invoke((MethodInvoker)(() =>
+            {
+                try { action(); } catch (Exception e) { failure = e; }
+            }));
+            if (failure != null)
+            {
+                throw new Exception(failure.Message, failure);
+            }
+        }
+
+        /// <summary>A shown main window, as Program builds it, with the settings set back to their defaults.</summary>
+        internal static MainWindow NewMainWindow()
+        {
+            MainWindow window = null;
+            Run(() =>
+            {
+                Properties.Settings.Default.Reset();
+                Properties.Settings.Default.FirstRun = false;
+                Properties.Settings.Default.AntiFlickerDelay = 100;
+                Properties.Settings.Default.CaptureTimeDelay = 1;
+                Helpers.SaveHelper.EmptyCurrentFileProperties();
+                Helpers.SaveHelper.ImageIsSaved = false;
+                window = new MainWindow();
+                window.StartPosition = FormStartPosition.Manual;
+                window.Location = new Point(600, 500);
+                window.Show();
+            });
+            Pump(300);
+            return window;
+        }
+
+        /// <summary>Lets the UI thread handle its messages for a while.</summary>
+        internal static void Pump(int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Run(Application.DoEvents);
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// Answers the next form opened whose type name is the given one, on the UI thread, once it
+        /// is shown. Returns at once; the answer runs from a timer while the program's code waits in
+        /// its dialog.
+        /// </summary>
+        internal static void Answer(string typeName, Action<Form> answer)
+        {
+            Run(() =>
+            {
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (sender, e) =>
+                {
+                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName && f.Visible);
+                    if (form != null)
+                    {
+                        timer.Stop();
+                        timer.Dispose();
+                        answer(form);
+                    }
+                };
+                timer.Start();
+            });
+        }
+
+        /// <summary>The control of the form with the given name.</summary>
+        internal static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>A borderless window of one colour at a known place on the screen.</summary>
+        internal static Form ColourWindow(Color colour, Rectangle bounds)
+        {
+            Form form = null;
+            Run(() =>
+            {
+                form = new Form { FormBorderStyle = FormBorderStyle.None, BackColor = colour, StartPosition = FormStartPosition.Manual, Bounds = bounds, ShowInTaskbar = false, Text = "Colour" };
+                form.Show();
+                form.Bounds = bounds;
+            });
+            Pump(300);
+            return form;
+        }
+
+        private static Form Start()
+        {
+            Form marshaller = null;
+            var ready = new ManualResetEvent(false);
+            var thread = new Thread(() =>
+            {
+                marshaller = new Form();
+                IntPtr unused = marshaller.Handle;
+                ready.Set();
+                Application.Run();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            ready.WaitOne();
+            return marshaller;
+        }
+    }
+}
