@@ -30,6 +30,11 @@ namespace SnipSnip.Tests
             return window.Controls.Find("ribbon", true).Single().Controls.OfType<MenuStrip>().Single();
         }
 
+        internal static ToolStripItem Item(Form window, string name)
+        {
+            return Menu(window).Items.Cast<ToolStripItem>().SelectMany(Flatten).Single(item => item.Name == name);
+        }
+
         private static System.Collections.Generic.IEnumerable<ToolStripItem> Flatten(ToolStripItem item)
         {
             var menuItem = item as ToolStripMenuItem;

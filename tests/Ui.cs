@@ -39,6 +39,7 @@ namespace SnipSnip.Tests
                 Properties.Settings.Default.FirstRun = false;
                 Properties.Settings.Default.AntiFlickerDelay = 100;
                 Properties.Settings.Default.CaptureTimeDelay = 1;
+                Properties.Settings.Default.PromptToSave = false;
                 Helpers.SaveHelper.EmptyCurrentFileProperties();
                 Helpers.SaveHelper.ImageIsSaved = false;
                 window = new MainWindow();
@@ -103,6 +104,15 @@ namespace SnipSnip.Tests
             });
             Pump(300);
             return form;
+        }
+
+        /// <summary>
+        /// Paints the screen's background, which the X server itself repaints wherever a window
+        /// leaves.
+        /// </summary>
+        internal static void Background(Color colour)
+        {
+            Run(() => System.Diagnostics.Process.Start("xsetroot", "-solid " + ColorTranslator.ToHtml(colour)).WaitForExit());
         }
 
         private static Form Start()
