@@ -35,6 +35,11 @@ namespace SnipSnip.Tests
             MainWindow window = null;
             Run(() =>
             {
+                foreach (Form open in Application.OpenForms.Cast<Form>().Where(form => form != Marshaller).ToList())
+                {
+                    open.Dispose();
+                }
+
                 Properties.Settings.Default.Reset();
                 Properties.Settings.Default.FirstRun = false;
                 Properties.Settings.Default.AntiFlickerDelay = 100;
@@ -92,18 +97,24 @@ namespace SnipSnip.Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        /// <summary>A borderless window of one colour at a known place on the screen.</summary>
-        internal static Form ColourWindow(Color colour, Rectangle bounds)
+        /// <summary>
+        /// A window of one colour at a known place on the screen, shown by another program, as
+        /// the windows a user captures are.
+        /// </summary>
+        internal static System.Diagnostics.Process ColourWindow(Color colour, Rectangle bounds)
         {
-            Form form = null;
-            Run(() =>
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "snipsnip-colour-" + colour.ToArgb() + ".png");
+            using (var bitmap = new Bitmap(bounds.Width, bounds.Height))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
             {
-                form = new Form { FormBorderStyle = FormBorderStyle.None, BackColor = colour, StartPosition = FormStartPosition.Manual, Bounds = bounds, ShowInTaskbar = false, Text = "Colour" };
-                form.Show();
-                form.Bounds = bounds;
-            });
-            Pump(300);
-            return form;
+                graphics.Clear(colour);
+                bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            }
+
+            System.Diagnostics.Process display = null;
+            Run(() => display = System.Diagnostics.Process.Start("display", "-borderwidth 0 -geometry +" + bounds.X + "+" + bounds.Y + " " + file));
+            Thread.Sleep(1500);
+            return display;
         }
 
         /// <summary>
@@ -113,6 +124,26 @@ namespace SnipSnip.Tests
         internal static void Background(Color colour)
         {
             Run(() => System.Diagnostics.Process.Start("xsetroot", "-solid " + ColorTranslator.ToHtml(colour)).WaitForExit());
+        }
+
+        /// <summary>Runs xdotool on the display, as a user's mouse and keyboard.</summary>
+        internal static void Xdotool(string arguments)
+        {
+            System.Diagnostics.Process.Start("xdotool", arguments);
+        }
+
+        /// <summary>Presses the keys in the window, as a user does.</summary>
+        internal static void Key(Form window, string keys)
+        {
+            Point centre = Point.Empty;
+            Run(() =>
+            {
+                window.Activate();
+                centre = window.PointToScreen(new Point(window.ClientSize.Width / 2, window.ClientSize.Height / 2));
+            });
+            Pump(200);
+            Xdotool("mousemove " + centre.X + " " + centre.Y + " sleep 0.2 key " + keys);
+            Pump(400);
         }
 
         private static Form Start()

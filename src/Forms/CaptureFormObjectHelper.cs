@@ -105,8 +105,10 @@ namespace SnipSnip.Forms
             updateTimer.Start();
 
             // Reading Handle creates the window handle, and the hotkey is bound to it so WM_HOTKEY
-            // reaches WndProc. The cancel key is registered in both modes.
+            // reaches WndProc. The cancel key is registered in both modes, so it is given back on
+            // closing in both.
             User32Api.RegisterHotKey(Handle, CancelHotKey, GetModifierKeys(Settings.Default.ShortcutCancelWindowCapture), GetRegularKeys(Settings.Default.ShortcutCancelWindowCapture));
+            FormClosing += CaptureFormObjectHelper_FormClosing;
 
             var mod = GetModifierKeys(Settings.Default.ShortcutCaptureWindowOrObject);
             var key = GetRegularKeys(Settings.Default.ShortcutCaptureWindowOrObject);
@@ -117,7 +119,6 @@ namespace SnipSnip.Forms
             {
                 LabelInstructions.Text = string.Format(System.Globalization.CultureInfo.InvariantCulture, Const.HIGHLIGHT_WINDOW_TEXT, GetModifierKeysString(mod), key);
                 User32Api.RegisterHotKey(Handle, CaptureHotKey, mod, key);
-                FormClosing += CaptureFormObjectHelper_FormClosing;
             }
             else
             {

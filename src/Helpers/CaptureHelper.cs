@@ -163,8 +163,8 @@ namespace SnipSnip.Helpers
         /// <returns>Bitmap capture</returns>
         internal static System.Drawing.Bitmap CaptureObjectOrWindow(Forms.MainWindow form, Capture captureType)
         {
-            // Stays null when nothing was captured or the DWM thumbnail could not be registered,
-            // and the caller must handle that null.
+            // Stays null when nothing was captured or the DWM thumbnail could not be registered;
+            // the image shown is then handed back, so the caller keeps it.
             System.Drawing.Bitmap drawing = null;
 
             bool windowCapture = EnumHelper.FlagIsSet(captureType, Enums.MenuItems.Capture.CaptureWindow);
@@ -295,7 +295,7 @@ namespace SnipSnip.Helpers
 
             form.WindowState = System.Windows.Forms.FormWindowState.Normal;
 
-            return drawing;
+            return drawing ?? form.ActiveCapture.Image;
         }
 
         /// <summary>
@@ -325,7 +325,7 @@ namespace SnipSnip.Helpers
             System.Drawing.Bitmap drawing = SaveFromCoordinates(captureBounds, DefaultPixelFormat);
 
             // Adds cursor image to the capture if selected to do so
-            if (Properties.Settings.Default.CaptureMouseCursor && captureType != Enums.MenuItems.Capture.CaptureArea)
+            if (Properties.Settings.Default.CaptureMouseCursor && !EnumHelper.FlagIsSet(captureType, Enums.MenuItems.Capture.CaptureArea))
             {
                 // The cursor is never drawn for area captures. The bitmap passed in is a clone, so
                 // the earlier drawing is not disposed here.

@@ -24,10 +24,24 @@ namespace SnipSnip.Properties
         {
             foreach (SettingsProperty property in this.Properties)
             {
-                this[property.Name].GetType();
+                object value = this[property.Name];
             }
 
             base.Save();
+        }
+
+        /// <summary>
+        /// Sets every setting back to its default and saves them. Mono's own Reset saves the
+        /// values it was to drop, so each default is set here.
+        /// </summary>
+        public new void Reset()
+        {
+            foreach (SettingsProperty property in this.Properties)
+            {
+                this[property.Name] = System.ComponentModel.TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString((string)property.DefaultValue);
+            }
+
+            this.Save();
         }
 
         /// <summary>

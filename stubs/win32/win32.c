@@ -298,6 +298,13 @@ static void *HotKeyLoop(void *unused)
         XEvent event;
         int i;
         XNextEvent(hotkey_display, &event);
+        if (event.type == DestroyNotify) {
+            pthread_mutex_lock(&lock);
+            for (i = 0; i < hotkey_count; i++)
+                if (hotkeys[i].window == event.xdestroywindow.window)
+                    hotkeys[i--] = hotkeys[--hotkey_count];
+            pthread_mutex_unlock(&lock);
+        }
         if (event.type != KeyPress)
             continue;
         pthread_mutex_lock(&lock);
@@ -337,6 +344,8 @@ BOOL RegisterHotKey(void *handle, int id, int modifiers, unsigned int vk)
     }
     HotKey key = { (Window)handle, id, XKeysymToKeycode(hotkey_display, symbol), ModifierMask(modifiers), vk };
     hotkeys[hotkey_count++] = key;
+    /* A destroyed window's keys go with it, so no message is posted to a window that is gone. */
+    XSelectInput(hotkey_display, key.window, StructureNotifyMask);
     for (i = 0; i < 4; i++)
         XGrabKey(hotkey_display, key.code, key.modifiers | lock_masks[i], DefaultRootWindow(hotkey_display), True, GrabModeAsync, GrabModeAsync);
     XFlush(hotkey_display);
@@ -398,7 +407,12 @@ BOOL BitBlt(void *destination, int dx, int dy, int width, int height, void *sour
     y1 = sy + height > attributes.height ? attributes.height : sy + height;
     if (x1 <= x0 || y1 <= y0)
         return 1;
+    /* As on Windows, the copy holds no cursor: the X server may draw it into the screen. */
+    XFixesHideCursor(Dpy(), root);
+    XSync(Dpy(), False);
     image = XGetImage(Dpy(), root, x0, y0, x1 - x0, y1 - y0, AllPlanes, ZPixmap);
+    XFixesShowCursor(Dpy(), root);
+    XFlush(Dpy());
     if (!image)
         return 0;
     cairo_surface_t *surface = cairo_image_surface_create(CAIRO_FORMAT_ARGB32, image->width, image->height);
