@@ -79,7 +79,7 @@ namespace SnipSnip.Tests
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += (sender, e) =>
                 {
-                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName && f.Visible);
+                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => (f.GetType().Name == typeName || f.Text == typeName) && f.Visible);
                     if (form != null)
                     {
                         timer.Stop();
@@ -101,13 +101,15 @@ namespace SnipSnip.Tests
         /// A window of one colour at a known place on the screen, shown by another program, as
         /// the windows a user captures are.
         /// </summary>
-        internal static System.Diagnostics.Process ColourWindow(Color colour, Rectangle bounds)
+        internal static System.Diagnostics.Process ColourWindow(Color colour, Rectangle bounds, Color corner = default(Color))
         {
-            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "snipsnip-colour-" + colour.ToArgb() + ".png");
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "snipsnip-colour-" + colour.ToArgb() + "-" + corner.ToArgb() + ".png");
             using (var bitmap = new Bitmap(bounds.Width, bounds.Height))
             using (Graphics graphics = Graphics.FromImage(bitmap))
+            using (var brush = new SolidBrush(corner))
             {
                 graphics.Clear(colour);
+                graphics.FillRectangle(brush, 0, 0, bounds.Width / 2, bounds.Height / 2);
                 bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
             }
 
@@ -135,15 +137,22 @@ namespace SnipSnip.Tests
         /// <summary>Presses the keys in the window, as a user does.</summary>
         internal static void Key(Form window, string keys)
         {
-            Point centre = Point.Empty;
+            long handle = 0;
+            Run(() => handle = window.Handle.ToInt64());
+            // With no window manager here, the window is given the focus as a window manager gives it on a click.
+            Xdotool("windowfocus " + handle);
+            Pump(300);
             Run(() =>
             {
-                window.Activate();
-                centre = window.PointToScreen(new Point(window.ClientSize.Width / 2, window.ClientSize.Height / 2));
+                var main = window as MainWindow;
+                if (main != null)
+                {
+                    // As .NET's SplitContainer does when the window is selected; mono's keeps the focus itself.
+                    main.ActiveCapture.Select();
+                }
             });
-            Pump(200);
-            Xdotool("mousemove " + centre.X + " " + centre.Y + " sleep 0.2 key " + keys);
-            Pump(400);
+            Xdotool("key " + keys);
+            Pump(500);
         }
 
         private static Form Start()

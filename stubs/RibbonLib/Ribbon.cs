@@ -31,6 +31,7 @@ namespace RibbonLib
         {
             this.Dock = DockStyle.Top;
             this.menu.Dock = DockStyle.Fill;
+            this.menu.KeyDown += (sender, e) => this.OnKeyDown(e);
             this.Controls.Add(this.menu);
         }
 
