@@ -8,6 +8,7 @@ make -s -C stubs/win32
 dotnet build tests/SnipSnip.Tests.csproj -nologo -v q
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 export MONO_XSYNC=1 MONO_CONFIG="$here/stubs/mono.config" LD_LIBRARY_PATH="$here/stubs/win32" PATH="$here/stubs/bin:$PATH"
+export XDG_OPEN_LOG="${XDG_OPEN_LOG:-/tmp/snipsnip-xdg-open.log}" SNIPSNIP_ROOT="$here"
 set +e
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
     tests/bin/Debug/net48/SnipSnip.Tests.dll -parallel none -noappdomain "$@" | tee /tmp/snipsnip-tests.log

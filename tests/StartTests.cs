@@ -25,6 +25,28 @@ namespace SnipSnip.Tests
             });
         }
 
+        [Fact]
+        public void SettingsColoursIncludedSurviveASaveAndARestart()
+        {
+            Ui.Run(() =>
+            {
+                var settings = new Properties.Settings();
+                System.Drawing.Color highlight = settings.HighlightColor;
+                settings.OverlayColor = System.Drawing.Color.Teal;
+                settings.UndoHistory = 7;
+                settings.ShortcutCopy = Keys.Control | Keys.Insert;
+                settings.Save();
+
+                var restarted = new Properties.Settings();
+                Assert.Equal(System.Drawing.Color.Teal.ToArgb(), restarted.OverlayColor.ToArgb());
+                Assert.Equal(7, restarted.UndoHistory);
+                Assert.Equal(Keys.Control | Keys.Insert, restarted.ShortcutCopy);
+                Assert.Equal(highlight.ToArgb(), restarted.HighlightColor.ToArgb());
+                Assert.NotEqual(System.Drawing.Color.Empty, restarted.HighlightColor);
+                restarted.Reset();
+            });
+        }
+
         internal static MenuStrip Menu(Form window)
         {
             return window.Controls.Find("ribbon", true).Single().Controls.OfType<MenuStrip>().Single();

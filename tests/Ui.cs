@@ -14,6 +14,7 @@ namespace SnipSnip.Tests
     internal static class Ui
     {
         private static readonly Form Marshaller = Start();
+        private static readonly System.Collections.Generic.List<System.Windows.Forms.Timer> Answers = new System.Collections.Generic.List<System.Windows.Forms.Timer>();
 
         /// <summary>Runs the action on the UI thread and waits for it.</summary>
         internal static void Run(Action action)
@@ -35,6 +36,8 @@ namespace SnipSnip.Tests
             MainWindow window = null;
             Run(() =>
             {
+                Answers.ForEach(answer => answer.Dispose());
+                Answers.Clear();
                 foreach (Form open in Application.OpenForms.Cast<Form>().Where(form => form != Marshaller).ToList())
                 {
                     open.Dispose();
@@ -77,6 +80,7 @@ namespace SnipSnip.Tests
             Run(() =>
             {
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                Answers.Add(timer);
                 timer.Tick += (sender, e) =>
                 {
                     Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => (f.GetType().Name == typeName || f.Text == typeName) && f.Visible);
@@ -134,25 +138,33 @@ namespace SnipSnip.Tests
             System.Diagnostics.Process.Start("xdotool", arguments);
         }
 
-        /// <summary>Presses the keys in the window, as a user does.</summary>
-        internal static void Key(Form window, string keys)
+        /// <summary>
+        /// Presses the keys, written as xdotool writes them (ctrl+shift+s), in the window's image
+        /// panel, which hands them to the window's shortcuts.
+        /// </summary>
+        internal static void Key(MainWindow window, string keys)
         {
-            long handle = 0;
-            Run(() => handle = window.Handle.ToInt64());
-            // With no window manager here, the window is given the focus as a window manager gives it on a click.
-            Xdotool("windowfocus " + handle);
-            Pump(300);
-            Run(() =>
-            {
-                var main = window as MainWindow;
-                if (main != null)
-                {
-                    // As .NET's SplitContainer does when the window is selected; mono's keeps the focus itself.
-                    main.ActiveCapture.Select();
-                }
-            });
-            Xdotool("key " + keys);
+            Keys data = keys.Split('+').Select(key => key == "ctrl" ? Keys.Control : (Keys)Enum.Parse(typeof(Keys), key, true)).Aggregate((all, key) => all | key);
+            Run(() => typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(window.ActiveCapture, new object[] { new KeyEventArgs(data) }));
             Pump(500);
+        }
+
+        /// <summary>The text of a message box.</summary>
+        internal static string MessageText(Form box)
+        {
+            return (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
+        }
+
+        /// <summary>Clicks the button of the form that has the text.</summary>
+        internal static void Click(Form form, string text)
+        {
+            FindAll(form).OfType<Button>().First(button => button.Text.Replace("&", string.Empty) == text).PerformClick();
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> FindAll(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(FindAll(child)));
         }
 
         private static Form Start()

@@ -37,6 +37,8 @@ namespace SnipSnip.Forms
             SoftwareName.Text = string.Format(CultureInfo.InvariantCulture, "{0}", AssemblyHelper.AssemblyTitle);
             VersionLabel.Text = string.Format(CultureInfo.InvariantCulture, "Version {0} (Build {1})", version, AssemblyHelper.AssemblyVersion);
             IconImageBox.Image = Resources.AboutLogo;
+            // The link opens the address it shows.
+            LabelSnipSnipSite.Links[0].LinkData = LabelSnipSnipSite.Text;
         }
 
         /// <summary>

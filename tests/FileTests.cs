@@ -1,0 +1,159 @@
+namespace SnipSnip.Tests
+{
+    using System;
+    using System.Diagnostics;
+    using System.Drawing;
+    using System.Drawing.Imaging;
+    using System.IO;
+    using System.Linq;
+    using System.Net;
+    using System.Windows.Forms;
+    using SnipSnip.Forms;
+    using SnipSnip.Properties;
+    using Xunit;
+
+    public class FileTests
+    {
+        private static string NewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "snipsnip-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        [Fact]
+        public void SaveNumbersPastExistingFilesThenSavesInPlace()
+        {
+            string folder = NewFolder();
+            File.WriteAllText(Path.Combine(folder, "shot1.Png"), string.Empty);
+            MainWindow window = EditTests.WithImage();
+            Ui.Run(() =>
+            {
+                Settings.Default.DefaultSaveLocation = folder;
+                Settings.Default.DefaultFilePattern = "shot[i]";
+            });
+            Ui.Key(window, "ctrl+s");
+            string saved = Path.Combine(folder, "shot2.Png");
+            Ui.Run(() =>
+            {
+                using (var image = Image.FromFile(saved))
+                {
+                    Assert.Equal(ImageFormat.Png.Guid, image.RawFormat.Guid);
+                    Assert.Equal(new Size(200, 150), image.Size);
+                }
+
+                Assert.Equal(saved + " - SnipSnip", window.Text);
+                Assert.False(window.SaveEnabled);
+            });
+            CaptureTests.Execute(window, "ButtonRotate90");
+            Ui.Key(window, "ctrl+s");
+            Ui.Run(() =>
+            {
+                using (var image = Image.FromFile(saved))
+                {
+                    Assert.Equal(new Size(150, 200), image.Size);
+                }
+
+                Assert.Equal(new[] { "shot1.Png", "shot2.Png" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(name => name));
+                window.Close();
+            });
+        }
+
+        [Fact]
+        public void ClosingAnUnsavedImageAsksAndCancelKeepsTheWindow()
+        {
+            MainWindow window = EditTests.WithImage();
+            Ui.Run(() => Settings.Default.PromptToSave = true);
+            string question = null;
+            Ui.Answer("MessageBoxForm", box => { question = Ui.MessageText(box); Ui.Click(box, "Cancel"); });
+            Ui.Run(window.Close);
+            Ui.Pump(500);
+            Ui.Run(() => Assert.True(window.Visible));
+            Assert.Equal(Const.DIALOG_PROMPTSAVE_TEXT, question);
+
+            Ui.Answer("MessageBoxForm", box => Ui.Click(box, "No"));
+            Rectangle bounds = Rectangle.Empty;
+            Ui.Run(() =>
+            {
+                bounds = window.Bounds;
+                window.Close();
+            });
+            Ui.Pump(500);
+            Ui.Run(() =>
+            {
+                Assert.False(window.Visible);
+                Settings.Default.Reload();
+                Assert.Equal(bounds, Settings.Default.LocationAndSize);
+            });
+        }
+
+        [Fact]
+        public void ShortcutsTakenByAnotherAreRefusedInTheGrid()
+        {
+            MainWindow window = Ui.NewMainWindow();
+            Ui.Answer("DialogOptions", dialog =>
+            {
+                var grid = Ui.Find<PropertyGrid>(dialog, "GridShortcutKeys");
+                GridItem root = grid.SelectedGridItem;
+                while (root.Parent != null)
+                {
+                    root = root.Parent;
+                }
+
+                GridItem copy = root.GridItems.Cast<GridItem>().SelectMany(category => category.GridItems.Cast<GridItem>()).Single(item => item.Label == "Copy");
+                grid.SelectedGridItem = copy;
+                copy.PropertyDescriptor.SetValue(grid.SelectedObject, Keys.Control | Keys.V);
+                typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(copy, Keys.Control | Keys.C) });
+                Assert.Equal(Keys.Control | Keys.C, Settings.Default.ShortcutCopy);
+                Ui.Click(dialog, "Cancel");
+            });
+            CaptureTests.Execute(window, "ButtonSettings", 2500);
+            Ui.Run(window.Close);
+        }
+
+        [Fact]
+        public void AboutShowsTheVersionAndLinksTheSite()
+        {
+            MainWindow window = Ui.NewMainWindow();
+            string version = null;
+            Ui.Answer("DialogAbout", about =>
+            {
+                version = Ui.Find<Label>(about, "VersionLabel").Text;
+                Assert.Equal("http://www.softwaresite.example", Ui.Find<LinkLabel>(about, "LabelSnipSnipSite").Links[0].LinkData);
+                about.Close();
+            });
+            CaptureTests.Execute(window, "ButtonAbout", 2000);
+            Assert.Equal("Version 1.0 (Build 1.0.0.0)", version);
+            Ui.Run(window.Close);
+        }
+
+        [Theory]
+        [InlineData("1.0.0.0\nhttp://www.softwaresite.example/download\n", "You have the latest version.")]
+        [InlineData("not a version\n", "The check for updates failed: ")]
+        public void TheUpdateCheckComparesTheServersVersion(string answer, string expected)
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, answer);
+            int port = 18000 + new Random().Next(1000);
+            Process server = Process.Start("python3", Path.Combine(Environment.GetEnvironmentVariable("SNIPSNIP_ROOT"), "stubs/update-server.py") + " " + port + " " + file);
+            System.Threading.Thread.Sleep(800);
+            string shown = null;
+            Ui.Run(() => WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port));
+            Ui.Answer("MessageBoxForm", box =>
+            {
+                shown = Ui.MessageText(box);
+                Ui.Click(box, box.Controls.OfType<Button>().Any(button => button.Text.Contains("Yes")) ? "Yes" : "OK");
+            });
+            Ui.Run(() =>
+            {
+                using (var about = new DialogAbout())
+                {
+                    about.CheckForUpdate(false);
+                }
+            });
+            server.Kill();
+            Assert.StartsWith(expected, shown);
+        }
+    }
+}
