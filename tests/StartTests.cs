@@ -30,8 +30,9 @@ namespace SnipSnip.Tests
         {
             Ui.Run(() =>
             {
+                System.IO.File.Delete(System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.PerUserRoamingAndLocal).FilePath);
                 var settings = new Properties.Settings();
-                System.Drawing.Color highlight = settings.HighlightColor;
+                Assert.Equal(System.Drawing.Color.DarkOrange.ToArgb(), settings.HighlightColor.ToArgb());
                 settings.OverlayColor = System.Drawing.Color.Teal;
                 settings.UndoHistory = 7;
                 settings.ShortcutCopy = Keys.Control | Keys.Insert;
@@ -41,8 +42,8 @@ namespace SnipSnip.Tests
                 Assert.Equal(System.Drawing.Color.Teal.ToArgb(), restarted.OverlayColor.ToArgb());
                 Assert.Equal(7, restarted.UndoHistory);
                 Assert.Equal(Keys.Control | Keys.Insert, restarted.ShortcutCopy);
-                Assert.Equal(highlight.ToArgb(), restarted.HighlightColor.ToArgb());
-                Assert.NotEqual(System.Drawing.Color.Empty, restarted.HighlightColor);
+                Assert.Equal(System.Drawing.Color.DarkOrange.ToArgb(), restarted.HighlightColor.ToArgb());
+                Assert.Equal("Capture [yyyy]-[MM]-[dd] [i]", restarted.DefaultFilePattern);
                 restarted.Reset();
             });
         }

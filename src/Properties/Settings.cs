@@ -17,14 +17,14 @@ namespace SnipSnip.Properties
         }
 
         /// <summary>
-        /// Saves the settings. Mono writes a value that was never read as empty, so every value
-        /// is read first.
+        /// Saves the settings. Mono writes a value that was never set as empty, so every value is
+        /// set first.
         /// </summary>
         public override void Save()
         {
             foreach (SettingsProperty property in this.Properties)
             {
-                object value = this[property.Name];
+                this[property.Name] = this[property.Name];
             }
 
             base.Save();
