@@ -44,7 +44,9 @@ namespace SnipSnip.Forms
         /// </summary>
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
-            if (acceptedDialog)
+            // Mono closes the dialog as soon as the OK button sets DialogResult, before the
+            // button's Click handler runs, so the dialog result counts as accepting too.
+            if (acceptedDialog || DialogResult == DialogResult.OK)
             {
                 if (HasIllegalCharacters(TextboxNamePattern.Text))
                 {
