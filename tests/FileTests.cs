@@ -60,6 +60,37 @@ namespace SnipSnip.Tests
         }
 
         [Fact]
+        public void SaveAsWritesTheFormatOfTheChosenFilterAndACancelLeavesTheImageUnnamed()
+        {
+            string folder = NewFolder();
+            MainWindow window = EditTests.WithImage();
+            Ui.Answer("Save capture as", dialog => Ui.Click(dialog, "Cancel"));
+            Ui.Key(window, "ctrl+shift+s");
+            Ui.Pump(1000);
+            Ui.Run(() => Assert.Equal("* Untitled - SnipSnip", window.Text));
+
+            Ui.Answer("Save capture as", dialog =>
+            {
+                var boxes = dialog.Controls.OfType<ComboBox>().Where(box => box.GetType() == typeof(ComboBox)).ToList();
+                boxes.Single(box => box.Text.Contains("*.")).SelectedIndex = 2;
+                boxes.Single(box => !box.Text.Contains("*.")).Text = Path.Combine(folder, "picture.jpg");
+                Ui.Click(dialog, "Save");
+            });
+            CaptureTests.Execute(window, "ButtonSaveAs", 1500);
+            string saved = Path.Combine(folder, "picture.Jpeg");
+            Ui.Run(() =>
+            {
+                using (var image = Image.FromFile(saved))
+                {
+                    Assert.Equal(ImageFormat.Jpeg.Guid, image.RawFormat.Guid);
+                }
+
+                Assert.Equal(saved + " - SnipSnip", window.Text);
+                window.Close();
+            });
+        }
+
+        [Fact]
         public void ClosingAnUnsavedImageAsksAndCancelKeepsTheWindow()
         {
             MainWindow window = EditTests.WithImage();
