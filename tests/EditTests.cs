@@ -1,5 +1,6 @@
 namespace SnipSnip.Tests
 {
+    using System;
     using System.Drawing;
     using System.Linq;
     using System.Reflection;
@@ -215,6 +216,44 @@ namespace SnipSnip.Tests
             Ui.Pump(1000);
             Assert.Equal("SnipSnip", caption);
             Ui.Run(window.Close);
+        }
+
+        [Fact]
+        public void CopyThenPasteAsNewCaptureBringsTheImageBackUnnamed()
+        {
+            string folder = FileTests.NewFolder();
+            MainWindow window = WithImage();
+            Func<bool> pasteEnabled = () =>
+            {
+                bool enabled = false;
+                Ui.Run(() =>
+                {
+                    window.ActiveCapture.ContextMenuStrip.Show(window, Point.Empty);
+                    enabled = window.ActiveCapture.ContextMenuStrip.Items["ContextItemCapturePanelPaste"].Enabled;
+                    window.ActiveCapture.ContextMenuStrip.Close();
+                });
+                return enabled;
+            };
+            Ui.Run(() =>
+            {
+                Clipboard.Clear();
+                Properties.Settings.Default.PasteAsNewCapture = true;
+                Properties.Settings.Default.DefaultSaveLocation = folder;
+            });
+            Assert.False(pasteEnabled());
+            Ui.Key(window, "ctrl+c");
+            Assert.True(pasteEnabled());
+            CaptureTests.Execute(window, "ButtonRotate90");
+            Ui.Key(window, "ctrl+s");
+            Ui.Run(() => window.ActiveCapture.ContextMenuStrip.Items["ContextItemCapturePanelPaste"].PerformClick());
+            Ui.Pump(500);
+            Ui.Run(() =>
+            {
+                Assert.Equal(new Size(200, 150), window.ActiveCapture.Image.Size);
+                Assert.Equal(Color.Blue.ToArgb(), window.ActiveCapture.Image.GetPixel(0, 0).ToArgb());
+                Assert.Equal("* Untitled - SnipSnip", window.Text);
+                window.Close();
+            });
         }
 
         [Fact]

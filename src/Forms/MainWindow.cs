@@ -807,7 +807,8 @@ namespace SnipSnip.Forms {
             Boolean clipboardCheck = true;
 
             try {
-                if(Clipboard.ContainsImage())
+                // Mono's X11 clipboard carries an image only under its type's name (see CopyImageToClipBoard).
+                if(Clipboard.ContainsImage() || Clipboard.ContainsData(typeof(Bitmap).FullName))
                 {
                     // The current image is disposed before the clipboard read. If the read fails,
                     // the panel keeps a reference to a disposed bitmap.
@@ -819,7 +820,7 @@ namespace SnipSnip.Forms {
                     try {
                         // Any failure to read or cast the clipboard data is rethrown as
                         // InvalidDataException so the catch below shows it to the user.
-                        clipboardImage = ( Bitmap )Clipboard.GetData(DataFormats.Bitmap);
+                        clipboardImage = ( Bitmap )(Clipboard.GetData(DataFormats.Bitmap) ?? Clipboard.GetData(typeof(Bitmap).FullName));
                         this.ActiveCapture.Image = ( Bitmap )clipboardImage.Clone( );
                     }
                     catch(Exception clipboardException) {
@@ -1050,8 +1051,9 @@ namespace SnipSnip.Forms {
         private void CopyImageToClipBoard() {
             if(this.ActiveCapture.Image != null) {
                 // A clone goes to the clipboard so later edits or disposal of the panel image do
-                // not affect it.
-                Clipboard.SetDataObject(this.ActiveCapture.Image.Clone( ));
+                // not affect it. Wrapped in a DataObject, it is also held under its type's name, the one
+                // form of an image that mono's X11 clipboard carries.
+                Clipboard.SetDataObject(new DataObject(this.ActiveCapture.Image.Clone( )));
             }
         }
 
@@ -1493,7 +1495,7 @@ namespace SnipSnip.Forms {
             this.ContextItemCapturePanelCopy.Enabled = enabled;
             // Paste is enabled only when the clipboard currently holds an image, checked each time
             // the menu opens.
-            this.ContextItemCapturePanelPaste.Enabled = Clipboard.ContainsImage( );
+            this.ContextItemCapturePanelPaste.Enabled = Clipboard.ContainsImage( ) || Clipboard.ContainsData(typeof(Bitmap).FullName);
         }
 
         void ImagePanel_ImageChanged(object sender, EventArgs e)
