@@ -14,7 +14,7 @@ namespace SnipSnip.Tests
 
     public class FileTests
     {
-        private static string NewFolder()
+        internal static string NewFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "snipsnip-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -147,23 +147,54 @@ namespace SnipSnip.Tests
         public void AboutShowsTheVersionAndLinksTheSite()
         {
             MainWindow window = Ui.NewMainWindow();
+            Opened();
             string version = null;
             Ui.Answer("DialogAbout", about =>
             {
                 version = Ui.Find<Label>(about, "VersionLabel").Text;
-                Assert.Equal("http://www.softwaresite.example", Ui.Find<LinkLabel>(about, "LabelSnipSnipSite").Links[0].LinkData);
+                LinkLabel link = Ui.Find<LinkLabel>(about, "LabelSnipSnipSite");
+                Point at = link.PointToScreen(new Point(5, link.Height / 2));
+                Ui.Xdotool("mousemove " + at.X + " " + at.Y + " click 1");
+                System.Threading.Thread.Sleep(800);
+                Application.DoEvents();
                 about.Close();
             });
             CaptureTests.Execute(window, "ButtonAbout", 2000);
             Assert.Equal("Version 1.0 (Build 1.0.0.0)", version);
+            Assert.Equal(new[] { "http://www.softwaresite.example" }, Opened());
             Ui.Run(window.Close);
+        }
+
+        [Fact]
+        public void HelpOpensTheHelpPageFromTheRibbonAndItsShortcut()
+        {
+            MainWindow window = Ui.NewMainWindow();
+            Opened();
+            Ui.Answer("MessageBoxForm", box => box.Close());
+            CaptureTests.Execute(window, "ButtonHelp");
+            Assert.Equal(new[] { "http://www.softwaresite.example/help" }, Opened());
+            Ui.Key(window, "F1");
+            Assert.Equal(new[] { "http://www.softwaresite.example/help" }, Opened());
+            Ui.Run(window.Close);
+        }
+
+        /// <summary>The addresses the browser stand-in was asked to open since the last call.</summary>
+        private static string[] Opened()
+        {
+            System.Threading.Thread.Sleep(800);
+            string log = Environment.GetEnvironmentVariable("XDG_OPEN_LOG");
+            string[] addresses = File.Exists(log) ? File.ReadAllLines(log) : new string[0];
+            File.Delete(log);
+            return addresses;
         }
 
         [Theory]
         [InlineData("1.0.0.0\nhttp://www.softwaresite.example/download\n", "You have the latest version.")]
         [InlineData("not a version\n", "The check for updates failed: ")]
+        [InlineData("1.0.0.10\nhttp://www.softwaresite.example/download\n", "Version 1.0.0.10 is available.")]
         public void TheUpdateCheckComparesTheServersVersion(string answer, string expected)
         {
+            Opened();
             string file = Path.GetTempFileName();
             File.WriteAllText(file, answer);
             int port = 18000 + new Random().Next(1000);
@@ -185,6 +216,7 @@ namespace SnipSnip.Tests
             });
             server.Kill();
             Assert.StartsWith(expected, shown);
+            Assert.Equal(expected.StartsWith("Version") ? new[] { "http://www.softwaresite.example/download" } : new string[0], Opened());
         }
     }
 }

@@ -46,10 +46,8 @@ namespace SnipSnip.Forms
         /// </summary>
         private void LinkLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            // The target comes from the clicked link's data. Starting it through the shell opens
-            // it with its default handler.
-            var target = new ProcessStartInfo(e.Link.LinkData.ToString());
-            Process.Start(target);
+            // The target comes from the clicked link's data and opens in the desktop's browser.
+            HelpHelper.OpenAddress(e.Link.LinkData.ToString());
         }
 
         #endregion Constructors
@@ -121,8 +119,7 @@ namespace SnipSnip.Forms
                                 && Uri.TryCreate(updateurl, UriKind.Absolute, out updateUri)
                                 && (updateUri.Scheme == Uri.UriSchemeHttp || updateUri.Scheme == Uri.UriSchemeHttps))
                             {
-                                var info = new ProcessStartInfo(updateUri.AbsoluteUri) { UseShellExecute = true, Arguments = string.Empty };
-                                Process.Start(info);
+                                HelpHelper.OpenAddress(updateUri.AbsoluteUri);
                             }
                         }
                         else

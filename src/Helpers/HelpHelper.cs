@@ -1,5 +1,6 @@
 namespace SnipSnip.Helpers
 {
+    using System;
     using System.Diagnostics;
     using System.Windows.Forms;
 
@@ -18,12 +19,24 @@ namespace SnipSnip.Helpers
         {
             try
             {
-                Process.Start(new ProcessStartInfo(HelpPage) { UseShellExecute = true });
+                OpenAddress(HelpPage);
             }
             catch (System.ComponentModel.Win32Exception ex)
             {
                 MessageBox.Show(form, ex.Message, AssemblyHelper.AssemblyTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+        }
+
+        /// <summary>
+        /// Opens an address in the desktop's browser. Mono 6.8 on Linux gives up before it reaches
+        /// xdg-open when it shell-executes an address, so there xdg-open is started directly.
+        /// </summary>
+        /// <param name="address">The address to open</param>
+        internal static void OpenAddress(string address)
+        {
+            Process.Start(Environment.OSVersion.Platform == PlatformID.Unix
+                ? new ProcessStartInfo("xdg-open", "\"" + address + "\"") { UseShellExecute = false }
+                : new ProcessStartInfo(address) { UseShellExecute = true });
         }
     }
 }
