@@ -35,6 +35,11 @@ namespace SnipSnip.Forms
             }
             // The saved format is selected only when it equals one of the five listed formats.
             ComboboxDefaultFormat.SelectedItem = Settings.Default.DefaultSaveFormat;
+            // Mono draws no text in a right-aligned up-down box, so there they keep the default.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                NumericBoxUndoStates.TextAlign = NumericBoxCaptureDelayTime.TextAlign = NumericBoxFullScreenCaptureDelayTime.TextAlign = HorizontalAlignment.Left;
+            }
         }
 
         /// <summary>
@@ -86,6 +91,19 @@ namespace SnipSnip.Forms
                 isValid = true;
             }
             return isValid;
+        }
+
+        private static void ReadBindings(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                foreach (Binding binding in control.DataBindings)
+                {
+                    binding.ReadValue();
+                }
+
+                ReadBindings(control);
+            }
         }
 
         private static void CloseForm()
@@ -168,6 +186,9 @@ namespace SnipSnip.Forms
                 // The grid does not notice setting changes on its own, so it is redrawn to show
                 // the restored keys.
                 GridShortcutKeys.Refresh();
+                // Mono's bindings follow only "...Changed" events, not the settings'
+                // PropertyChanged, so each bound control reads its restored value again.
+                ReadBindings(this);
             }
         }
 
