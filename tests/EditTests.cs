@@ -228,9 +228,8 @@ namespace SnipSnip.Tests
                 bool enabled = false;
                 Ui.Run(() =>
                 {
-                    window.ActiveCapture.ContextMenuStrip.Show(window, Point.Empty);
+                    typeof(MainWindow).GetMethod("ContextMenu_Opening", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
                     enabled = window.ActiveCapture.ContextMenuStrip.Items["ContextItemCapturePanelPaste"].Enabled;
-                    window.ActiveCapture.ContextMenuStrip.Close();
                 });
                 return enabled;
             };

@@ -60,10 +60,15 @@ namespace SnipSnip.Tests
         }
 
         [Fact]
-        public void SaveAsWritesTheFormatOfTheChosenFilterAndACancelLeavesTheImageUnnamed()
+        public void SaveAsWritesTheFormatOfTheChosenFilterAtTheAskedQualityAndACancelLeavesTheImageUnnamed()
         {
             string folder = NewFolder();
             MainWindow window = EditTests.WithImage();
+            Ui.Run(() =>
+            {
+                Settings.Default.PromptForFileName = true;
+                Settings.Default.PromptForJpegQuality = true;
+            });
             Ui.Answer("Save capture as", dialog => Ui.Click(dialog, "Cancel"));
             Ui.Key(window, "ctrl+shift+s");
             Ui.Pump(1000);
@@ -76,13 +81,24 @@ namespace SnipSnip.Tests
                 boxes.Single(box => !box.Text.Contains("*.")).Text = Path.Combine(folder, "picture.jpg");
                 Ui.Click(dialog, "Save");
             });
-            CaptureTests.Execute(window, "ButtonSaveAs", 1500);
+            Ui.Answer("DialogJpegQuality", dialog =>
+            {
+                Ui.Find<TrackBar>(dialog, "TrackbarJpegQuality").Value = 5;
+                Ui.Click(dialog, "OK");
+            });
+            Ui.Key(window, "ctrl+s");
+            Ui.Pump(1500);
             string saved = Path.Combine(folder, "picture.Jpeg");
             Ui.Run(() =>
             {
                 using (var image = Image.FromFile(saved))
+                using (var atFive = new MemoryStream())
                 {
                     Assert.Equal(ImageFormat.Jpeg.Guid, image.RawFormat.Guid);
+                    var parameters = new EncoderParameters(1);
+                    parameters.Param[0] = new EncoderParameter(Encoder.Quality, 5L);
+                    window.ActiveCapture.Image.Save(atFive, ImageCodecInfo.GetImageEncoders().First(codec => codec.FormatID == ImageFormat.Jpeg.Guid), parameters);
+                    Assert.Equal(atFive.Length, new FileInfo(saved).Length);
                 }
 
                 Assert.Equal(saved + " - SnipSnip", window.Text);
@@ -91,10 +107,15 @@ namespace SnipSnip.Tests
         }
 
         [Fact]
-        public void ClosingAnUnsavedImageAsksAndCancelKeepsTheWindow()
+        public void ClosingAnUnsavedImageAsksCancelKeepsTheWindowYesSavesAndThePlaceComesBackOnScreen()
         {
+            string folder = NewFolder();
             MainWindow window = EditTests.WithImage();
-            Ui.Run(() => Settings.Default.PromptToSave = true);
+            Ui.Run(() =>
+            {
+                Settings.Default.PromptToSave = true;
+                Settings.Default.DefaultSaveLocation = folder;
+            });
             string question = null;
             Ui.Answer("MessageBoxForm", box => { question = Ui.MessageText(box); Ui.Click(box, "Cancel"); });
             Ui.Run(window.Close);
@@ -102,19 +123,31 @@ namespace SnipSnip.Tests
             Ui.Run(() => Assert.True(window.Visible));
             Assert.Equal(Const.DIALOG_PROMPTSAVE_TEXT, question);
 
-            Ui.Answer("MessageBoxForm", box => Ui.Click(box, "No"));
+            Ui.Answer("MessageBoxForm", box => Ui.Click(box, "Yes"));
             Rectangle bounds = Rectangle.Empty;
             Ui.Run(() =>
             {
-                bounds = window.Bounds;
+                window.Bounds = bounds = new Rectangle(300, 200, 500, 400);
                 window.Close();
             });
             Ui.Pump(500);
             Ui.Run(() =>
             {
                 Assert.False(window.Visible);
+                Assert.Single(Directory.GetFiles(folder));
                 Settings.Default.Reload();
-                Assert.Equal(bounds, Settings.Default.LocationAndSize);
+                using (var restarted = new MainWindow())
+                {
+                    restarted.Show();
+                    Assert.Equal(bounds, restarted.Bounds);
+                }
+
+                Settings.Default.LocationAndSize = new Rectangle(5000, 200, 500, 400);
+                using (var restarted = new MainWindow())
+                {
+                    restarted.Show();
+                    Assert.Equal(new Rectangle(Screen.PrimaryScreen.Bounds.Right - 500, 200, 500, 400), restarted.Bounds);
+                }
             });
         }
 
@@ -141,6 +174,98 @@ namespace SnipSnip.Tests
             });
             CaptureTests.Execute(window, "ButtonSettings", 2500);
             Ui.Run(window.Close);
+        }
+
+        [Fact]
+        public void OptionsOkSavesCancelDiscardsAndTheBackgroundShowsInThePanel()
+        {
+            string folder = NewFolder();
+            MainWindow window = Ui.NewMainWindow();
+            Ui.Answer("DialogOptions", dialog =>
+            {
+                Ui.Find<TabControl>(dialog, "TabsOptions").SelectedIndex = 1;
+                Ui.Find<TextBox>(dialog, "TextboxNamePattern").Text = "pic[i]";
+                Ui.Find<TextBox>(dialog, "TextboxDefaultLocation").Text = folder;
+                Settings.Default.BackGroundColor = Color.Teal;
+                Ui.Click(dialog, "OK");
+            });
+            CaptureTests.Execute(window, "ButtonSettings", 2000);
+            Ui.Answer("DialogOptions", dialog =>
+            {
+                Ui.Find<TextBox>(dialog, "TextboxNamePattern").Text = "other";
+                Ui.Click(dialog, "Cancel");
+            });
+            CaptureTests.Execute(window, "ButtonSettings", 2000);
+            Ui.Run(() =>
+            {
+                Settings.Default.Reload();
+                Assert.Equal("pic[i]", Settings.Default.DefaultFilePattern);
+                Assert.Equal(folder, Settings.Default.DefaultSaveLocation);
+                Assert.Equal(Color.Teal.ToArgb(), window.ActiveCapture.BackColor.ToArgb());
+                window.Close();
+            });
+        }
+
+        [Fact]
+        public void OptionsRefuseAnIllegalPatternAMissingFolderAndTheTransparencyKeyThenResetToDefaults()
+        {
+            Ui.NewMainWindow();
+            var shown = new System.Collections.Generic.List<string>();
+            Action<string> answer = button => Ui.Answer("MessageBoxForm", box =>
+            {
+                shown.Add(Ui.MessageText(box));
+                Ui.Click(box, button);
+            });
+            DialogOptions options = null;
+            Ui.Run(() =>
+            {
+                options = new DialogOptions();
+                options.Show();
+                Ui.Find<TabControl>(options, "TabsOptions").SelectedIndex = 1;
+                Ui.Find<TextBox>(options, "TextboxNamePattern").Text = "a?b";
+            });
+            answer("OK");
+            Ui.Run(() => Ui.Click(options, "OK"));
+            Ui.Run(options.Close);
+            Ui.Pump(500);
+            Ui.Run(() =>
+            {
+                Assert.True(options.Visible);
+                Ui.Find<TextBox>(options, "TextboxNamePattern").Text = "ab";
+                Ui.Find<TextBox>(options, "TextboxDefaultLocation").Text = "/no/such/folder";
+            });
+            answer("OK");
+            Ui.Run(options.Close);
+            Ui.Pump(500);
+
+            Ui.Run(() => ((ColorDialog)typeof(DialogOptions).GetField("ColorDialogOverlay", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(options)).Color = Settings.Default.TransparencyKey);
+            Ui.Answer("Color", dialog => Ui.Click(dialog, "OK"));
+            answer("OK");
+            Color overlay = Settings.Default.OverlayColor;
+            Ui.Run(() =>
+            {
+                Ui.Find<TabControl>(options, "TabsOptions").SelectedIndex = 0;
+                Ui.Find<Button>(options, "BttOverlayColor").PerformClick();
+            });
+            Ui.Pump(500);
+            Ui.Run(() => Assert.Equal(overlay, Settings.Default.OverlayColor));
+
+            answer("Yes");
+            Ui.Run(() =>
+            {
+                Ui.Find<NumericUpDown>(options, "NumericBoxUndoStates").Value = 11;
+                Ui.Find<Button>(options, "BttReset").PerformClick();
+            });
+            Ui.Pump(500);
+            Ui.Run(() =>
+            {
+                Assert.Equal(new[] { Const.OPTIONS_FILEPATTERN_ERROR_TEXT, Const.OPTIONS_DIRECTORYNOTEXIST_ERROR_TEXT + "/no/such/folder", Const.DIALOG_NOTICE_INVALIDCOLOR_TEXT }, shown.Take(3));
+                Assert.Equal("Capture [yyyy]-[MM]-[dd] [i]", Settings.Default.DefaultFilePattern);
+                Assert.Equal(Settings.Default.DefaultFilePattern, Ui.Find<TextBox>(options, "TextboxNamePattern").Text);
+                Assert.Equal(10, Ui.Find<NumericUpDown>(options, "NumericBoxUndoStates").Value);
+                Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.Personal), Settings.Default.DefaultSaveLocation);
+                options.Dispose();
+            });
         }
 
         [Fact]

@@ -49,6 +49,10 @@ namespace SnipSnip.Tests
                 Properties.Settings.Default.CaptureTimeDelay = 1;
                 Properties.Settings.Default.PromptToSave = false;
                 Helpers.SaveHelper.EmptyCurrentFileProperties();
+                foreach (string name in new[] { "previousFilePath", "previousFileFormat" })
+                {
+                    typeof(Helpers.SaveHelper).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                }
                 Helpers.SaveHelper.ImageIsSaved = false;
                 window = new MainWindow();
                 window.StartPosition = FormStartPosition.Manual;
