@@ -35,11 +35,6 @@ namespace SnipSnip.Forms
             }
             // The saved format is selected only when it equals one of the five listed formats.
             ComboboxDefaultFormat.SelectedItem = Settings.Default.DefaultSaveFormat;
-            // Mono draws no text in a right-aligned up-down box, so there they keep the default.
-            if (Type.GetType("Mono.Runtime") != null)
-            {
-                NumericBoxUndoStates.TextAlign = NumericBoxCaptureDelayTime.TextAlign = NumericBoxFullScreenCaptureDelayTime.TextAlign = HorizontalAlignment.Left;
-            }
         }
 
         /// <summary>

@@ -14,12 +14,39 @@ namespace SnipSnip.Helpers
         /// </summary>
         internal static void CallOptionsDialog(MainWindow form)
         {
-            using (var dialog = new DialogOptions())
+            using (var dialog = ForMono(new DialogOptions()))
             {
                 dialog.ShowDialog(form);
             }
 
             form.LoadOptions();
+        }
+
+        /// <summary>
+        /// Mono draws no text in a right-aligned up-down box, so under mono they are left-aligned
+        /// </summary>
+        private static T ForMono<T>(T dialog) where T : Form
+        {
+            if (System.Type.GetType("Mono.Runtime") != null)
+            {
+                LeftAlignUpDowns(dialog);
+            }
+
+            return dialog;
+        }
+
+        private static void LeftAlignUpDowns(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                var upDown = control as UpDownBase;
+                if (upDown != null)
+                {
+                    upDown.TextAlign = HorizontalAlignment.Left;
+                }
+
+                LeftAlignUpDowns(control);
+            }
         }
 
         internal static void CallAboutBoxDialog()
@@ -41,7 +68,7 @@ namespace SnipSnip.Helpers
                 return null;
             }
 
-            using (var dialog = new ToolDialogResize(image))
+            using (var dialog = ForMono(new ToolDialogResize(image)))
             {
                 return dialog.ShowDialog() == DialogResult.OK ? dialog.ResizedImage : image;
             }
@@ -58,7 +85,7 @@ namespace SnipSnip.Helpers
                 return null;
             }
 
-            using (var dialog = new ToolDialogTrim(image))
+            using (var dialog = ForMono(new ToolDialogTrim(image)))
             {
                 return dialog.ShowDialog() == DialogResult.OK ? dialog.TrimmedImage : image;
             }
