@@ -283,7 +283,15 @@ namespace SnipSnip.Tests
             Assert.Equal("110%", Status(window, "StatusItemZoom"));
             CaptureTests.Execute(window, "ButtonZoomReset");
             Assert.Equal("100%", Status(window, "StatusItemZoom"));
+            IntPtr handle = IntPtr.Zero;
+            Ui.Run(() => handle = window.Handle);
+            Ui.Xdotool("windowfocus " + handle.ToInt64());
+            Ui.Pump(500);
             Point at = OnScreen(window, 40, 30);
+            Ui.Xdotool("mousemove " + at.X + " " + at.Y + " keydown ctrl sleep 0.3 click 5 sleep 0.3 keyup ctrl");
+            Ui.Pump(1500);
+            Assert.Equal("90%", Status(window, "StatusItemZoom"));
+            CaptureTests.Execute(window, "ButtonZoomReset");
             Ui.Xdotool("mousemove " + at.X + " " + at.Y + " sleep 0.2 mousemove " + (at.X + 1) + " " + at.Y);
             Ui.Pump(1000);
             Assert.Equal("41, 30", Status(window, "StatusItemCursorPosition"));
