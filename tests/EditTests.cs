@@ -147,6 +147,16 @@ namespace SnipSnip.Tests
                 Assert.Equal(White.ToArgb(), image.GetPixel(12, 17).ToArgb());
                 Assert.Equal("No tool selected", Ui.Find<StatusStrip>(window, "StatusBarMainWindow").Items["StatusItemSelectedTool"].Text);
                 Assert.Equal(image.Width + " x " + image.Height, Ui.Find<StatusStrip>(window, "StatusBarMainWindow").Items["StatusItemResolution"].Text);
+            });
+
+            // A rectangle reaching past the image keeps only its part inside the image.
+            Size before = Size.Empty;
+            Ui.Run(() => before = window.ActiveCapture.Image.Size);
+            CaptureTests.Execute(window, "ToggleButtonCrop");
+            Drag(window, new Point(20, 20), new Point(before.Width + 20, before.Height + 20));
+            Ui.Run(() =>
+            {
+                Assert.Equal(new Size(before.Width - 20, before.Height - 20), window.ActiveCapture.Image.Size);
                 window.Close();
             });
         }
