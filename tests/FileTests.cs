@@ -25,15 +25,16 @@ namespace SnipSnip.Tests
         public void SaveNumbersPastExistingFilesThenSavesInPlace()
         {
             string folder = NewFolder();
-            File.WriteAllText(Path.Combine(folder, "shot1.Png"), string.Empty);
+            string stamp = DateTime.Now.ToString("yyyy-M", System.Globalization.CultureInfo.InvariantCulture);
+            File.WriteAllText(Path.Combine(folder, "shot " + stamp + " 1.Png"), string.Empty);
             MainWindow window = EditTests.WithImage();
             Ui.Run(() =>
             {
                 Settings.Default.DefaultSaveLocation = folder;
-                Settings.Default.DefaultFilePattern = "shot[i]";
+                Settings.Default.DefaultFilePattern = "shot [yyyy]-[M] [i]";
             });
             Ui.Key(window, "ctrl+s");
-            string saved = Path.Combine(folder, "shot2.Png");
+            string saved = Path.Combine(folder, "shot " + stamp + " 2.Png");
             Ui.Run(() =>
             {
                 using (var image = Image.FromFile(saved))
@@ -54,7 +55,7 @@ namespace SnipSnip.Tests
                     Assert.Equal(new Size(150, 200), image.Size);
                 }
 
-                Assert.Equal(new[] { "shot1.Png", "shot2.Png" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(name => name));
+                Assert.Equal(new[] { "shot " + stamp + " 1.Png", "shot " + stamp + " 2.Png" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(name => name));
                 window.Close();
             });
         }
