@@ -88,19 +88,6 @@ namespace SnipSnip.Forms
             return isValid;
         }
 
-        private static void ReadBindings(Control parent)
-        {
-            foreach (Control control in parent.Controls)
-            {
-                foreach (Binding binding in control.DataBindings)
-                {
-                    binding.ReadValue();
-                }
-
-                ReadBindings(control);
-            }
-        }
-
         private static void CloseForm()
         {
             Settings.Default.Save();
@@ -183,7 +170,13 @@ namespace SnipSnip.Forms
                 GridShortcutKeys.Refresh();
                 // Mono's bindings follow only "...Changed" events, not the settings'
                 // PropertyChanged, so each bound control reads its restored value again.
-                ReadBindings(this);
+                FormHelper.ForEachControl(this, control =>
+                {
+                    foreach (Binding binding in control.DataBindings)
+                    {
+                        binding.ReadValue();
+                    }
+                });
             }
         }
 

@@ -807,8 +807,7 @@ namespace SnipSnip.Forms {
             Boolean clipboardCheck = true;
 
             try {
-                // Mono's X11 clipboard carries an image only under its type's name (see CopyImageToClipBoard).
-                if(Clipboard.ContainsImage() || Clipboard.ContainsData(typeof(Bitmap).FullName))
+                if(ClipboardHoldsImage( ))
                 {
                     // The current image is disposed before the clipboard read. If the read fails,
                     // the panel keeps a reference to a disposed bitmap.
@@ -1055,6 +1054,11 @@ namespace SnipSnip.Forms {
                 // form of an image that mono's X11 clipboard carries.
                 Clipboard.SetDataObject(new DataObject(this.ActiveCapture.Image.Clone( )));
             }
+        }
+
+        // Mono's X11 clipboard carries an image only under its type's name (see CopyImageToClipBoard).
+        private static Boolean ClipboardHoldsImage() {
+            return Clipboard.ContainsImage( ) || Clipboard.ContainsData(typeof(Bitmap).FullName);
         }
 
         private void PasteImageFromClipBoard() {
@@ -1495,7 +1499,7 @@ namespace SnipSnip.Forms {
             this.ContextItemCapturePanelCopy.Enabled = enabled;
             // Paste is enabled only when the clipboard currently holds an image, checked each time
             // the menu opens.
-            this.ContextItemCapturePanelPaste.Enabled = Clipboard.ContainsImage( ) || Clipboard.ContainsData(typeof(Bitmap).FullName);
+            this.ContextItemCapturePanelPaste.Enabled = ClipboardHoldsImage( );
         }
 
         void ImagePanel_ImageChanged(object sender, EventArgs e)

@@ -29,23 +29,28 @@ namespace SnipSnip.Helpers
         {
             if (System.Type.GetType("Mono.Runtime") != null)
             {
-                LeftAlignUpDowns(dialog);
+                ForEachControl(dialog, control =>
+                {
+                    var upDown = control as UpDownBase;
+                    if (upDown != null)
+                    {
+                        upDown.TextAlign = HorizontalAlignment.Left;
+                    }
+                });
             }
 
             return dialog;
         }
 
-        private static void LeftAlignUpDowns(Control parent)
+        /// <summary>
+        /// Runs the action on every control inside the parent, at any depth
+        /// </summary>
+        internal static void ForEachControl(Control parent, System.Action<Control> action)
         {
             foreach (Control control in parent.Controls)
             {
-                var upDown = control as UpDownBase;
-                if (upDown != null)
-                {
-                    upDown.TextAlign = HorizontalAlignment.Left;
-                }
-
-                LeftAlignUpDowns(control);
+                action(control);
+                ForEachControl(control, action);
             }
         }
 
