@@ -155,6 +155,36 @@ namespace SnipSnip.Tests
         }
 
         [Fact]
+        public void EscapeOnTheAreaOverlayCapturesNothing()
+        {
+            MainWindow window = Ui.NewMainWindow();
+            Point location = window.Location;
+            string title = null;
+            Ui.Run(() => title = window.Text);
+            Action escape = () =>
+            {
+                Ui.Answer("CaptureFormOverlay", overlay => Ui.Xdotool("windowfocus --sync " + overlay.Handle.ToInt64() + " sleep 0.3 key Escape"));
+                Execute(window, "ButtonCaptureArea", 1500);
+            };
+            escape();
+            Ui.Run(() => Assert.Equal(new object[] { null, title, location }, new object[] { window.ActiveCapture.Image, window.Text, window.Location }));
+
+            Execute(window, "ButtonCaptureAll");
+            Bitmap before = NewImage(window, null);
+            Ui.Run(() => Properties.Settings.Default.DefaultSaveLocation = FileTests.NewFolder());
+            Ui.Key(window, "ctrl+s");
+            Ui.Run(() => title = window.Text);
+            escape();
+            Ui.Run(() =>
+            {
+                Assert.Same(before, window.ActiveCapture.Image);
+                Assert.Equal(title, window.Text);
+                Assert.False(window.UndoEnabled);
+                window.Close();
+            });
+        }
+
+        [Fact]
         public void QuickCaptureRepeatsTheLastCaptureMode()
         {
             Process red = Ui.ColourWindow(Red, new Rectangle(100, 100, 200, 150));

@@ -130,11 +130,14 @@ namespace SnipSnip.Helpers
             // Move the form away from the screen so screen shots can be taken
             form.Location = new System.Drawing.Point(MonitorHelper.Right * 2, MonitorHelper.FullHeight * 2);
 
-            // Show the overlay form
-            FormHelper.CallOverlayForm();
+            // Show the overlay form; when it is cancelled nothing is captured and the image shown
+            // is handed back, as a cancelled window capture does.
+            if (!FormHelper.CallOverlayForm())
+            {
+                form.Location = originalLocation;
+                return form.ActiveCapture.Image;
+            }
 
-            // captureBounds holds whatever the overlay left; a zero width or height makes the
-            // Bitmap constructor in SaveFromCoordinates throw.
             using (var screenshot = Capture(captureType))
             {
                 // Reset the position of the form

@@ -99,11 +99,12 @@ namespace SnipSnip.Helpers
         /// <summary>
         /// Lets the user select an area of the screen, which becomes the capture bounds
         /// </summary>
-        internal static void CallOverlayForm()
+        /// <returns><c>true</c> when an area was selected; <c>false</c> when cancelled</returns>
+        internal static bool CallOverlayForm()
         {
             using (var overlay = new CaptureFormOverlay())
             {
-                overlay.ShowDialog();
+                return overlay.ShowDialog() == DialogResult.OK;
             }
         }
 
