@@ -185,6 +185,32 @@ namespace SnipSnip.Tests
         }
 
         [Fact]
+        public void ThePointerOnTheWindowOverlayLeavesItDescribingTheWindowBelow()
+        {
+            Process red = Ui.ColourWindow(Red, new Rectangle(100, 100, 200, 150));
+            MainWindow window = Ui.NewMainWindow();
+            string name = null;
+            Rectangle bounds = Rectangle.Empty;
+            Ui.Answer("CaptureFormObjectHelper", overlay =>
+            {
+                overlay.FormClosing += (sender, e) =>
+                {
+                    name = Ui.Find<Label>(overlay, "LabelWindowName").Text;
+                    bounds = overlay.Bounds;
+                };
+                Ui.Xdotool("mousemove 180 170 sleep 1 mousemove 110 " + (100 - (overlay.Height / 2)) + " sleep 1 key Escape");
+            });
+            Execute(window, "ButtonCaptureWindow", 3000);
+            Ui.Run(() =>
+            {
+                Assert.StartsWith("Display ", name);
+                Assert.Equal(new Point(100, 100), new Point(bounds.Left, bounds.Bottom));
+                window.Close();
+                red.Kill();
+            });
+        }
+
+        [Fact]
         public void QuickCaptureRepeatsTheLastCaptureMode()
         {
             Process red = Ui.ColourWindow(Red, new Rectangle(100, 100, 200, 150));

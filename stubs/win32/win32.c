@@ -4,7 +4,8 @@
  * the three names to it. Only the members the program calls are here.
  *
  * Real work where the program needs a result: the screen is copied from the X root window, the
- * cursor position and image come from XFixes, windows are X windows (their id is the handle), and
+ * cursor position and image come from XFixes, windows are X windows (their id is the handle; a
+ * form of the program answers the Handle mono gave it, found through X-Resource), and
  * a registered hot key is grabbed on the display and, when pressed, posts WM_HOTKEY to its window
  * the way mono's X11 driver takes a posted message. A device context is either the screen
  * (GetDC(0)) or, as mono hands it out from Graphics.GetHdc(), libgdiplus's graphics object, drawn
@@ -15,11 +16,13 @@
 #include <X11/Xutil.h>
 #include <X11/keysym.h>
 #include <X11/extensions/Xfixes.h>
+#include <X11/extensions/XRes.h>
 #include <cairo/cairo.h>
 #include <pthread.h>
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
+#include <unistd.h>
 
 typedef int BOOL;
 typedef struct { int x, y; } POINT;
@@ -74,12 +77,44 @@ BOOL GetCursorPos(POINT *point)
     return XQueryPointer(Dpy(), DefaultRootWindow(Dpy()), &root, &child, &point->x, &point->y, &wx, &wy, &mask);
 }
 
+/* Tells whether the X server counts the window as made by this process. */
+static int OwnWindow(Window window)
+{
+    XResClientIdSpec spec = { window, XRES_CLIENT_ID_PID_MASK };
+    XResClientIdValue *values = NULL;
+    long count = 0, i;
+    int own = 0;
+    if (XResQueryClientIds(Dpy(), 1, &spec, &count, &values) != Success)
+        return 0;
+    for (i = 0; i < count; i++)
+        own |= XResGetClientIdType(&values[i]) == XRES_CLIENT_ID_PID && XResGetClientPid(&values[i]) == getpid();
+    XResClientIdsDestroy(count, values);
+    return own;
+}
+
+/* Mono gives each of the program's forms an outer X window holding the form's own window, which is
+ * the form's Handle; for one of those outer windows that inner one is answered, as Windows answers
+ * the form's handle. Any other window is answered as it is. */
+static Window ProgramHandle(Window window)
+{
+    Window root, parent, *children = NULL, inner = window;
+    unsigned int count;
+    if (OwnWindow(window) && CHECKED(XQueryTree(Dpy(), window, &root, &parent, &children, &count)) && count == 1)
+        inner = children[0];
+    if (children)
+        XFree(children);
+    return inner;
+}
+
 void *WindowFromPoint(POINT point)
 {
     Window root = DefaultRootWindow(Dpy()), window = root, child;
     int x, y;
-    while (XTranslateCoordinates(Dpy(), root, window, point.x, point.y, &x, &y, &child) && child != None)
+    while (XTranslateCoordinates(Dpy(), root, window, point.x, point.y, &x, &y, &child) && child != None) {
+        if (window == root && OwnWindow(child))
+            return (void *)ProgramHandle(child);
         window = child;
+    }
     return (void *)window;
 }
 
@@ -101,7 +136,7 @@ void *GetAncestor(void *handle, unsigned int flags)
         return (void *)Parent(window);
     while ((parent = Parent(window)) != root && parent != None)
         window = parent;
-    return (void *)window;
+    return (void *)ProgramHandle(window);
 }
 
 BOOL GetWindowRect(void *handle, RECT *rect)
