@@ -156,6 +156,7 @@ namespace SnipSnip.Tests
         public void ShortcutsTakenByAnotherAreRefusedInTheGrid()
         {
             MainWindow window = Ui.NewMainWindow();
+            Ui.Run(() => Settings.Default.DefaultSaveLocation = NewFolder());
             Ui.Answer("DialogOptions", dialog =>
             {
                 var grid = Ui.Find<PropertyGrid>(dialog, "GridShortcutKeys");
@@ -165,16 +166,21 @@ namespace SnipSnip.Tests
                     root = root.Parent;
                 }
 
+                // A user's edit commits the value through the grid item, which raises the grid's event.
                 GridItem copy = root.GridItems.Cast<GridItem>().SelectMany(category => category.GridItems.Cast<GridItem>()).Single(item => item.Label == "Copy");
                 grid.SelectedGridItem = copy;
-                copy.PropertyDescriptor.SetValue(grid.SelectedObject, Keys.Control | Keys.V);
-                typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(copy, Keys.Control | Keys.C) });
-                Assert.Equal(Keys.Control | Keys.C, Settings.Default.ShortcutCopy);
-                Ui.Click(dialog, "Cancel");
+                System.Reflection.MethodInfo edit = copy.GetType().GetMethod("SetValue", new[] { typeof(object), typeof(string).MakeByRefType() });
+                edit.Invoke(copy, new object[] { Keys.F11, null });
+                edit.Invoke(copy, new object[] { Keys.Control | Keys.V, null });
+                Ui.Click(dialog, "OK");
             });
             CaptureTests.Execute(window, "ButtonSettings", 2500);
-            Ui.Run(window.Close);
+            Ui.Run(() =>
+            {
+                Assert.Equal(Keys.F11, Settings.Default.ShortcutCopy);
+                Assert.Equal(Keys.Control | Keys.V, Settings.Default.ShortcutPaste);
+                window.Close();
+            });
         }
 
         [Fact]
@@ -208,7 +214,7 @@ namespace SnipSnip.Tests
         }
 
         [Fact]
-        public void OptionsRefuseAnIllegalPatternAMissingFolderAndTheTransparencyKeyThenResetToDefaults()
+        public void OptionsRefuseAnIllegalPatternAMissingFolderAndTheTransparencyKeyShowAChosenColourThenResetToDefaults()
         {
             Ui.NewMainWindow();
             var shown = new System.Collections.Generic.List<string>();
@@ -251,10 +257,17 @@ namespace SnipSnip.Tests
             Ui.Pump(500);
             Ui.Run(() => Assert.Equal(overlay, Settings.Default.OverlayColor));
 
+            Ui.Run(() => ((ColorDialog)typeof(DialogOptions).GetField("ColorDialogBackground", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(options)).Color = Color.Teal);
+            Ui.Answer("Color", dialog => Ui.Click(dialog, "OK"));
+            Ui.Run(() => Ui.Find<Button>(options, "BttBgColor").PerformClick());
+            Ui.Pump(500);
+            Ui.Run(() => Assert.Equal(Color.Teal.ToArgb(), Ui.Find<Button>(options, "BttBgColor").BackColor.ToArgb()));
+
             answer("Yes");
             Ui.Run(() =>
             {
                 Ui.Find<NumericUpDown>(options, "NumericBoxUndoStates").Value = 11;
+                Ui.Find<ComboBox>(options, "ComboboxDefaultFormat").SelectedItem = ImageFormat.Gif;
                 Ui.Find<Button>(options, "BttReset").PerformClick();
             });
             Ui.Pump(500);
@@ -264,6 +277,7 @@ namespace SnipSnip.Tests
                 Assert.Equal("Capture [yyyy]-[MM]-[dd] [i]", Settings.Default.DefaultFilePattern);
                 Assert.Equal(Settings.Default.DefaultFilePattern, Ui.Find<TextBox>(options, "TextboxNamePattern").Text);
                 Assert.Equal(10, Ui.Find<NumericUpDown>(options, "NumericBoxUndoStates").Value);
+                Assert.Equal(ImageFormat.Png, Ui.Find<ComboBox>(options, "ComboboxDefaultFormat").SelectedItem);
                 Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.Personal), Settings.Default.DefaultSaveLocation);
                 options.Dispose();
             });

@@ -15,11 +15,13 @@ namespace SnipSnip.Forms
         private bool acceptedDialog;
         private readonly Settings initialSettings;
         private DialogResult result;
+        private object shortcutBeforeChange;
 
         protected internal DialogOptions()
         {
             InitializeComponent();
             var shortcuts = new ShortcutManager();
+            GridShortcutKeys.SelectedGridItemChanged += (sender, e) => shortcutBeforeChange = e.NewSelection?.Value;
             GridShortcutKeys.SelectedObject = shortcuts;
             acceptedDialog = false;
             // The percentage label has no binding, so it is filled here and on every scroll.
@@ -99,6 +101,7 @@ namespace SnipSnip.Forms
             if (result == DialogResult.OK)
             {
                 Settings.Default.BackGroundColor = ColorDialogBackground.Color;
+                ReadBoundValues();
             }
         }
 
@@ -112,6 +115,7 @@ namespace SnipSnip.Forms
                 if (ColorDialogOverlay.Color != Settings.Default.TransparencyKey)
                 {
                     Settings.Default.OverlayColor = ColorDialogOverlay.Color;
+                    ReadBoundValues();
                 }
                 else
                 {
@@ -131,6 +135,7 @@ namespace SnipSnip.Forms
                 if (ColorDialogHighlight.Color != Settings.Default.TransparencyKey)
                 {
                     Settings.Default.HighlightColor = ColorDialogHighlight.Color;
+                    ReadBoundValues();
                 }
                 else
                 {
@@ -168,16 +173,25 @@ namespace SnipSnip.Forms
                 // The grid does not notice setting changes on its own, so it is redrawn to show
                 // the restored keys.
                 GridShortcutKeys.Refresh();
-                // Mono's bindings follow only "...Changed" events, not the settings'
-                // PropertyChanged, so each bound control reads its restored value again.
-                FormHelper.ForEachControl(this, control =>
-                {
-                    foreach (Binding binding in control.DataBindings)
-                    {
-                        binding.ReadValue();
-                    }
-                });
+                ReadBoundValues();
+                // The format box has no binding, so it is set to the restored format here.
+                ComboboxDefaultFormat.SelectedItem = Settings.Default.DefaultSaveFormat;
             }
+        }
+
+        /// <summary>
+        /// Mono's bindings follow only "...Changed" events, not the settings' PropertyChanged, so
+        /// each bound control reads its value again after the settings are changed in code.
+        /// </summary>
+        private void ReadBoundValues()
+        {
+            FormHelper.ForEachControl(this, control =>
+            {
+                foreach (Binding binding in control.DataBindings)
+                {
+                    binding.ReadValue();
+                }
+            });
         }
 
         private void BttBgColor_Click(object sender, EventArgs e)
@@ -224,9 +238,13 @@ namespace SnipSnip.Forms
             // A count above 1 means another shortcut already uses this key. The old value is
             // written back, for example to "ShortcutCapture" for a property named Capture.
             if (count > 1) {
-                Settings.Default["Shortcut" + e.ChangedItem.PropertyDescriptor.Name] = (Keys)e.OldValue;
+                // Mono raises the event with OldValue already equal to the new value, so the value
+                // the item had when it was selected, or after its last change, is used instead.
+                Settings.Default["Shortcut" + e.ChangedItem.PropertyDescriptor.Name] = (Keys)(Equals(e.OldValue, e.ChangedItem.Value) ? shortcutBeforeChange : e.OldValue);
                 GridShortcutKeys.Refresh();
             }
+
+            shortcutBeforeChange = e.ChangedItem.Value;
         }
 
         private void TrackbarJpegQuality_Scroll(object sender, EventArgs e)
