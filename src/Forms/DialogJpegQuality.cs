@@ -56,6 +56,7 @@ namespace SnipSnip.Forms
             // 
             // LabelJpegQualityPercentage
             // 
+            LabelJpegQualityPercentage.AutoSize = true;
             LabelJpegQualityPercentage.Location = new Point(238, 16);
             LabelJpegQualityPercentage.Name = "LabelJpegQualityPercentage";
             LabelJpegQualityPercentage.Size = new Size(34, 13);
