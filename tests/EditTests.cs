@@ -229,7 +229,7 @@ namespace SnipSnip.Tests
         }
 
         [Fact]
-        public void CopyThenPasteAsNewCaptureBringsTheImageBackUnnamed()
+        public void CopyThenPasteAsNewCaptureBringsTheImageBackUnnamedAndUndoable()
         {
             string folder = FileTests.NewFolder();
             MainWindow window = WithImage();
@@ -250,6 +250,8 @@ namespace SnipSnip.Tests
                 Properties.Settings.Default.DefaultSaveLocation = folder;
             });
             Assert.False(pasteEnabled());
+            Ui.Key(window, "ctrl+v");
+            Ui.Run(() => Assert.False(window.UndoEnabled));
             Ui.Key(window, "ctrl+c");
             Assert.True(pasteEnabled());
             CaptureTests.Execute(window, "ButtonRotate90");
@@ -261,6 +263,13 @@ namespace SnipSnip.Tests
                 Assert.Equal(new Size(200, 150), window.ActiveCapture.Image.Size);
                 Assert.Equal(Color.Blue.ToArgb(), window.ActiveCapture.Image.GetPixel(0, 0).ToArgb());
                 Assert.Equal("* Untitled - SnipSnip", window.Text);
+            });
+            Ui.Key(window, "ctrl+z");
+            Ui.Run(() => Assert.Equal(new Size(150, 200), window.ActiveCapture.Image.Size));
+            Ui.Key(window, "ctrl+y");
+            Ui.Run(() =>
+            {
+                Assert.Equal(Color.Blue.ToArgb(), window.ActiveCapture.Image.GetPixel(0, 0).ToArgb());
                 window.Close();
             });
         }

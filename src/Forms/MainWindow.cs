@@ -874,11 +874,17 @@ namespace SnipSnip.Forms {
         }
 
         internal void ImageManipulated(Enums.ImageManipulation.ImageAction imageAction, Enums.ImageManipulation.SaveAction saveAction, Enums.ImageManipulation.UndoAction undoAction, Enums.Action action, Enums.ImageManipulation.ClipboardAction clipboardAction, Enums.ImageManipulation.PanelAction panelAction, Enums.ImageManipulation.PathAction pathAction, Enums.ImageManipulation.ToolsAction toolsAction, Enums.ImageManipulation.TitleBarAction titleBarAction) {
-            // Only the CheckClipboard action continues. If the clipboard has no usable image,
-            // nothing else happens: no undo, no flags, no title change.
+            // Only the CheckClipboard action continues. If the clipboard has no image, nothing
+            // else happens: no undo, no flags, no title change. The undo state is the picture
+            // shown before the clipboard image replaces it, so Undo gives that picture back.
             if(clipboardAction == Enums.ImageManipulation.ClipboardAction.CheckClipboard) {
+                if(ClipboardHoldsImage( ) && (undoAction & Enums.ImageManipulation.UndoAction.AddUndo) == Enums.ImageManipulation.UndoAction.AddUndo && this.undoManager.UndoAdd(this.ImagePanel.Image)) {
+                    this.UndoEnabled = true;
+                    this.RedoEnabled = false;
+                }
+
                 if(this.CheckClipboardForImage( )) {
-                    this.ImageManipulated(imageAction, saveAction, undoAction, action, panelAction, pathAction, toolsAction, titleBarAction);
+                    this.ImageManipulated(imageAction, saveAction, undoAction & ~Enums.ImageManipulation.UndoAction.AddUndo, action, panelAction, pathAction, toolsAction, titleBarAction);
                 }
             }
         }
