@@ -201,17 +201,20 @@ namespace SnipSnip.Tests
         }
 
         [Fact]
-        public void TrimCutsTheMarginsWithinTheirLimits()
+        public void TrimCutsTheMarginsWithinTheirLimitsAndTakesATypedDigit()
         {
             MainWindow window = WithImage();
             Ui.Answer("ToolDialogTrim", dialog =>
             {
                 Ui.Find<NumericUpDown>(dialog, "NumericBoxLeft").Value = 10;
-                Ui.Find<NumericUpDown>(dialog, "NumericBoxTop").Value = 5;
                 Assert.Equal(189, Ui.Find<NumericUpDown>(dialog, "NumericBoxRight").Maximum);
-                Ui.Find<Button>(dialog, "BttOk").PerformClick();
+                // One digit typed over the top box's text, and Enter for OK.
+                var top = Ui.Find<NumericUpDown>(dialog, "NumericBoxTop");
+                top.Focus();
+                top.Select(0, top.Text.Length);
+                Ui.Xdotool("windowfocus " + dialog.Handle.ToInt64() + " sleep 0.3 key 5 sleep 0.3 key Return");
             });
-            CaptureTests.Execute(window, "ButtonTrim", 1500);
+            CaptureTests.Execute(window, "ButtonTrim", 2500);
             Ui.Run(() => Assert.Equal(new Size(190, 145), window.ActiveCapture.Image.Size));
             Ui.Run(window.Close);
         }

@@ -23,7 +23,10 @@ namespace SnipSnip.Helpers
         }
 
         /// <summary>
-        /// Mono draws no text in a right-aligned up-down box, so under mono they are left-aligned
+        /// Mono draws no text in a right-aligned up-down box, so under mono they are left-aligned.
+        /// Mono also leaves an up-down box's changing-text mark set when a value is shown again
+        /// unchanged; the next keystroke then only clears it and is not read as an edit, so a
+        /// one-digit entry was lost. The mark is cleared whenever the box is entered.
         /// </summary>
         private static T ForMono<T>(T dialog) where T : Form
         {
@@ -35,6 +38,7 @@ namespace SnipSnip.Helpers
                     if (upDown != null)
                     {
                         upDown.TextAlign = HorizontalAlignment.Left;
+                        upDown.Enter += (sender, e) => typeof(UpDownBase).GetProperty("ChangingText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(sender, false);
                     }
                 });
             }
