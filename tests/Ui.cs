@@ -59,9 +59,24 @@ namespace SnipSnip.Tests
                 window.Location = new Point(600, 500);
                 window.Show();
             });
+
+            // Each test starts with the keyboard focus as X starts it: a window given the focus by
+            // an earlier test can leave it at None when it goes, and then no key reaches anything.
+            IntPtr display = XOpenDisplay(IntPtr.Zero);
+            XSetInputFocus(display, (IntPtr)1, 1, IntPtr.Zero);
+            XCloseDisplay(display);
             Pump(300);
             return window;
         }
+
+        [System.Runtime.InteropServices.DllImport("libX11")]
+        private static extern IntPtr XOpenDisplay(IntPtr name);
+
+        [System.Runtime.InteropServices.DllImport("libX11")]
+        private static extern int XSetInputFocus(IntPtr display, IntPtr window, int revertTo, IntPtr time);
+
+        [System.Runtime.InteropServices.DllImport("libX11")]
+        private static extern int XCloseDisplay(IntPtr display);
 
         /// <summary>Lets the UI thread handle its messages for a while.</summary>
         internal static void Pump(int milliseconds)
