@@ -107,7 +107,9 @@ namespace SnipSnip.Tests
         {
             Process red = Ui.ColourWindow(Red, new Rectangle(100, 100, 200, 150));
             MainWindow window = Ui.NewMainWindow();
-            Ui.Answer("CaptureFormObjectHelper", overlay => Ui.Xdotool("mousemove 180 170 sleep 0.3 key ctrl+space"));
+            // The pointer stays off the diagonal on which mono places each new overlay, which
+            // ignores the pointer on itself.
+            Ui.Answer("CaptureFormObjectHelper", overlay => Ui.Xdotool("mousemove 120 240 sleep 0.3 key ctrl+space"));
             Execute(window, "ButtonCaptureWindow");
             Bitmap image = NewImage(window, null);
             Ui.Run(() =>
@@ -125,7 +127,7 @@ namespace SnipSnip.Tests
         {
             Process red = Ui.ColourWindow(Red, new Rectangle(100, 100, 200, 150));
             MainWindow window = Ui.NewMainWindow();
-            Ui.Xdotool("mousemove 150 150");
+            Ui.Xdotool("mousemove 120 240");
             Execute(window, "ButtonCaptureObjectDelay");
             Bitmap image = NewImage(window, null);
             Ui.Run(() =>
@@ -163,8 +165,8 @@ namespace SnipSnip.Tests
             Ui.Run(() => title = window.Text);
             Action escape = () =>
             {
-                Ui.Answer("CaptureFormOverlay", overlay => Ui.Xdotool("windowfocus --sync " + overlay.Handle.ToInt64() + " sleep 0.3 key Escape"));
-                Execute(window, "ButtonCaptureArea", 1500);
+                Ui.Answer("CaptureFormOverlay", overlay => Ui.Xdotool("sleep 0.3 windowfocus --sync " + overlay.Handle.ToInt64() + " sleep 0.3 key Escape"));
+                Execute(window, "ButtonCaptureArea", 2000);
             };
             escape();
             Ui.Run(() => Assert.Equal(new object[] { null, title, location }, new object[] { window.ActiveCapture.Image, window.Text, window.Location }));
@@ -198,7 +200,7 @@ namespace SnipSnip.Tests
                     name = Ui.Find<Label>(overlay, "LabelWindowName").Text;
                     bounds = overlay.Bounds;
                 };
-                Ui.Xdotool("mousemove 180 170 sleep 1 mousemove 110 " + (100 - (overlay.Height / 2)) + " sleep 1 key Escape");
+                Ui.Xdotool("mousemove 120 240 sleep 1 mousemove 110 " + (100 - (overlay.Height / 2)) + " sleep 1 key Escape");
             });
             Execute(window, "ButtonCaptureWindow", 3000);
             Ui.Run(() =>
@@ -216,7 +218,7 @@ namespace SnipSnip.Tests
             Process red = Ui.ColourWindow(Red, new Rectangle(100, 100, 200, 150));
             MainWindow window = Ui.NewMainWindow();
             Ui.Run(() => Properties.Settings.Default.QuickSnipMode = "CaptureObject");
-            Ui.Answer("CaptureFormObjectHelper", overlay => Ui.Xdotool("mousemove 150 150 sleep 0.3 key ctrl+space"));
+            Ui.Answer("CaptureFormObjectHelper", overlay => Ui.Xdotool("mousemove 120 240 sleep 0.3 key ctrl+space"));
             Ui.Key(window, "F5");
             Bitmap image = NewImage(window, null);
             Ui.Run(() =>

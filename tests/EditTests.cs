@@ -212,10 +212,12 @@ namespace SnipSnip.Tests
                 var top = Ui.Find<NumericUpDown>(dialog, "NumericBoxTop");
                 top.Focus();
                 top.Select(0, top.Text.Length);
-                Ui.Xdotool("windowfocus " + dialog.Handle.ToInt64() + " sleep 0.3 key 5 sleep 0.3 key Return");
+                Ui.Xdotool("sleep 0.3 windowfocus " + dialog.Handle.ToInt64() + " sleep 0.3 key 5 sleep 0.3 key Return");
             });
-            CaptureTests.Execute(window, "ButtonTrim", 2500);
-            Ui.Run(() => Assert.Equal(new Size(190, 145), window.ActiveCapture.Image.Size));
+            Bitmap before = null;
+            Ui.Run(() => before = window.ActiveCapture.Image);
+            CaptureTests.Execute(window, "ButtonTrim");
+            Assert.Equal(new Size(190, 145), CaptureTests.NewImage(window, before).Size);
             Ui.Run(window.Close);
         }
 
