@@ -94,12 +94,12 @@ static int OwnWindow(Window window)
 
 /* Mono gives each of the program's forms an outer X window holding the form's own window, which is
  * the form's Handle; for one of those outer windows that inner one is answered, as Windows answers
- * the form's handle. Any other window is answered as it is. */
+ * the form's handle. */
 static Window ProgramHandle(Window window)
 {
     Window root, parent, *children = NULL, inner = window;
     unsigned int count;
-    if (OwnWindow(window) && CHECKED(XQueryTree(Dpy(), window, &root, &parent, &children, &count)) && count == 1)
+    if (CHECKED(XQueryTree(Dpy(), window, &root, &parent, &children, &count)) && count == 1)
         inner = children[0];
     if (children)
         XFree(children);
@@ -136,7 +136,7 @@ void *GetAncestor(void *handle, unsigned int flags)
         return (void *)Parent(window);
     while ((parent = Parent(window)) != root && parent != None)
         window = parent;
-    return (void *)ProgramHandle(window);
+    return (void *)(OwnWindow(window) ? ProgramHandle(window) : window);
 }
 
 BOOL GetWindowRect(void *handle, RECT *rect)
