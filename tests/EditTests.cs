@@ -197,6 +197,15 @@ namespace SnipSnip.Tests
             });
             CaptureTests.Execute(window, "ButtonResize", 1500);
             Ui.Run(() => Assert.Equal(new Size(100, 15), window.ActiveCapture.Image.Size));
+
+            // A width of nought, and the height the kept ratio gives it, still make a picture.
+            Ui.Answer("ToolDialogResize", dialog =>
+            {
+                Ui.Find<NumericUpDown>(dialog, "NumericBoxWidth").Value = 0;
+                Ui.Find<Button>(dialog, "BttOk").PerformClick();
+            });
+            CaptureTests.Execute(window, "ButtonResize", 1500);
+            Ui.Run(() => Assert.Equal(new Size(1, 1), window.ActiveCapture.Image.Size));
             Ui.Run(window.Close);
         }
 

@@ -65,8 +65,9 @@ namespace SnipSnip.Forms
         private void ResizeImage()
         {
             // The Bitmap(Image, width, height) constructor scales the source to the requested
-            // size. The copy is cloned out so that ResizedImage outlives the using block.
-            using (System.Drawing.Bitmap resizedDrawing = new System.Drawing.Bitmap(this.imageToBeResized, System.Convert.ToInt32(this.NumericBoxWidth.Value), System.Convert.ToInt32(this.NumericBoxHeight.Value)))
+            // size, at least one pixel each way, as a bitmap cannot be empty. The copy is cloned
+            // out so that ResizedImage outlives the using block.
+            using (System.Drawing.Bitmap resizedDrawing = new System.Drawing.Bitmap(this.imageToBeResized, System.Math.Max(1, System.Convert.ToInt32(this.NumericBoxWidth.Value)), System.Math.Max(1, System.Convert.ToInt32(this.NumericBoxHeight.Value))))
             {
                 this.ResizedImage = (System.Drawing.Bitmap)resizedDrawing.Clone();
             }
