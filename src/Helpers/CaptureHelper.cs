@@ -330,9 +330,9 @@ namespace SnipSnip.Helpers
             // Adds cursor image to the capture if selected to do so
             if (Properties.Settings.Default.CaptureMouseCursor && !EnumHelper.FlagIsSet(captureType, Enums.MenuItems.Capture.CaptureArea))
             {
-                // The cursor is never drawn for area captures. The bitmap passed in is a clone, so
-                // the earlier drawing is not disposed here.
-                drawing = CaptureCursor(captureBounds, (System.Drawing.Bitmap)drawing.Clone());
+                // The cursor is never drawn for area captures. The drawing passed in is disposed
+                // there when a copy with the cursor replaces it.
+                drawing = CaptureCursor(captureBounds, drawing);
             }
 
             // The last capture type is saved so that quick-snip can repeat it; this writes the
@@ -464,9 +464,9 @@ namespace SnipSnip.Helpers
 
             if (capture != null && cursorBitmap != null)
             {
-                // The cursor is drawn into a new bitmap built from a clone, and the result is
-                // cloned out, so the caller's copy is never drawn on.
-                System.Drawing.Bitmap oldCapture = (System.Drawing.Bitmap)capture.Clone();
+                // The cursor is drawn into a new bitmap built from the capture, and the result is
+                // cloned out, so the capture is never drawn on; it is disposed once replaced.
+                System.Drawing.Bitmap oldCapture = capture;
                 System.Drawing.Bitmap drawing = new System.Drawing.Bitmap(oldCapture);
                 System.Drawing.Rectangle mouseLocation = new System.Drawing.Rectangle(x, y, cursorBitmap.Width, cursorBitmap.Height);
 
