@@ -243,9 +243,10 @@ namespace SnipSnip.Helpers
                         form.ActiveCapture.Image.Save(currentFilePath + Const.TEXT_BACKSLASH + currentFileName + Const.TEXT_DOT + currentFileFormat, currentFileFormat);
 	                }
                 }
-                catch (ArgumentException)
+                catch (ArgumentException formatException)
                 {
-                    // Format Exception
+                    // Format Exception: nothing was written, so it is shown as a save error too.
+                    throw new ArgumentException(Const.DIALOG_SAVEERROR_TEXT, formatException);
                 }
                 catch (Exception ex)
                 {
@@ -254,8 +255,8 @@ namespace SnipSnip.Helpers
                     throw new ArgumentException(Const.DIALOG_SAVEERROR_TEXT, ex.InnerException);
                 }
 
-                // Reached only when the inner try ends without a rethrow, including a swallowed
-                // ArgumentException, so the image is then marked saved.
+                // Reached only when the inner try ends without a rethrow, so the image is then
+                // marked saved only once it was written.
                 previousFilePath   = currentFilePath;
                 previousFileFormat = currentFileFormat;
 
