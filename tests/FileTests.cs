@@ -203,8 +203,23 @@ namespace SnipSnip.Tests
                 Ui.Click(dialog, "Cancel");
             });
             CaptureTests.Execute(window, "ButtonSettings", 2000);
+
+            // After a refused OK, the close box discards as Cancel does.
+            int refusals = 0;
+            Action answerRefusal = null;
+            answerRefusal = () => Ui.Answer("MessageBoxForm", box => { refusals++; Ui.Click(box, "OK"); answerRefusal(); });
+            Ui.Answer("DialogOptions", dialog =>
+            {
+                Ui.Find<TextBox>(dialog, "TextboxNamePattern").Text = "a?b";
+                answerRefusal();
+                Ui.Click(dialog, "OK");
+                dialog.Close();
+            });
+            CaptureTests.Execute(window, "ButtonSettings", 2500);
             Ui.Run(() =>
             {
+                Assert.Equal(1, refusals);
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), form => form is DialogOptions);
                 Settings.Default.Reload();
                 Assert.Equal("pic[i]", Settings.Default.DefaultFilePattern);
                 Assert.Equal(folder, Settings.Default.DefaultSaveLocation);
@@ -242,6 +257,7 @@ namespace SnipSnip.Tests
                 Ui.Find<TextBox>(options, "TextboxDefaultLocation").Text = "/no/such/folder";
             });
             answer("OK");
+            Ui.Run(() => Ui.Click(options, "OK"));
             Ui.Run(options.Close);
             Ui.Pump(500);
 

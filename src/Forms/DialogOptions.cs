@@ -50,6 +50,8 @@ namespace SnipSnip.Forms
             // button's Click handler runs, so the dialog result counts as accepting too.
             if (acceptedDialog || DialogResult == DialogResult.OK)
             {
+                // An OK counts for this close only: once refused, a later close box cancels.
+                acceptedDialog = false;
                 if (HasIllegalCharacters(TextboxNamePattern.Text))
                 {
                     MessageBox.Show(this, Const.OPTIONS_FILEPATTERN_ERROR_TEXT,
@@ -148,8 +150,9 @@ namespace SnipSnip.Forms
         private void BttOk_Click(object sender, EventArgs e)
         {
             // This only marks the dialog as accepted. The button's DialogResult then closes the
-            // form, and validation runs in OnClosing.
-            acceptedDialog = true;
+            // form, and validation runs in OnClosing. Mono runs this after OnClosing, and after
+            // a refused close has set DialogResult back to None, when it accepts nothing.
+            acceptedDialog = DialogResult == DialogResult.OK;
         }
 
         private void BttReset_Click(object sender, EventArgs e)
