@@ -281,6 +281,13 @@ namespace SnipSnip.Tests
             Ui.Key(window, "ctrl+z");
             Ui.Run(() => Assert.Equal(new Size(150, 200), window.ActiveCapture.Image.Size));
             Ui.Key(window, "ctrl+y");
+            Ui.Run(() => Assert.Equal(Color.Blue.ToArgb(), window.ActiveCapture.Image.GetPixel(0, 0).ToArgb()));
+
+            // Data under an image's name that is no image is refused, and the picture stays.
+            Ui.Run(() => Clipboard.SetData(typeof(Bitmap).FullName, "no image"));
+            Ui.Answer("MessageBoxForm", box => box.Close());
+            Ui.Key(window, "ctrl+v");
+            Ui.Pump(500);
             Ui.Run(() =>
             {
                 Assert.Equal(Color.Blue.ToArgb(), window.ActiveCapture.Image.GetPixel(0, 0).ToArgb());

@@ -809,11 +809,9 @@ namespace SnipSnip.Forms {
             try {
                 if(ClipboardHoldsImage( ))
                 {
-                    // The current image is disposed before the clipboard read. If the read fails,
-                    // the panel keeps a reference to a disposed bitmap.
-                    if(this.ActiveCapture.Image != null) {
-                        this.ActiveCapture.Image.Dispose( );
-                    }
+                    // The current image is disposed once the clipboard image has replaced it. If
+                    // the read fails, the panel keeps it.
+                    Bitmap shownImage = this.ActiveCapture.Image;
 
                     Bitmap clipboardImage = null;
                     try {
@@ -821,6 +819,9 @@ namespace SnipSnip.Forms {
                         // InvalidDataException so the catch below shows it to the user.
                         clipboardImage = ( Bitmap )(Clipboard.GetData(DataFormats.Bitmap) ?? Clipboard.GetData(typeof(Bitmap).FullName));
                         this.ActiveCapture.Image = ( Bitmap )clipboardImage.Clone( );
+                        if(shownImage != null) {
+                            shownImage.Dispose( );
+                        }
                     }
                     catch(Exception clipboardException) {
                         throw new System.IO.InvalidDataException(clipboardException.Message);
