@@ -239,6 +239,9 @@ namespace SnipSnip.Tests
             Ui.Key(window, "ctrl+shift+t");
             Ui.Pump(1000);
             Assert.Equal("SnipSnip", caption);
+            // The drawing tools' shortcuts wait for an image, as their ribbon buttons do.
+            Ui.Key(window, "ctrl+p");
+            Ui.Key(window, "ctrl+shift+c");
             Ui.Run(window.Close);
         }
 

@@ -1226,9 +1226,9 @@ namespace SnipSnip.Forms {
                 this.CopyImageToClipBoard( );
             }
 
-            if(e.KeyData == Settings.Default.ShortcutCrop) {
+            if(e.KeyData == Settings.Default.ShortcutCrop && this.toggleButtonCrop.Enabled) {
                 // Shortcuts flip the toggle themselves before reusing the ribbon path, because no
-                // ribbon event fires for a key press.
+                // ribbon event fires for a key press; like the ribbon, they wait for an image.
                 this.toggleButtonCrop.BooleanValue = !this.toggleButtonCrop.BooleanValue;
                 this.ToggleOffRibbonDrawingTools(this.toggleButtonCrop, "Crop");
                 this.StartingDrawing(Graphics.FromImage(this.ActiveCapture.Image), this.toggleButtonCrop.BooleanValue);
@@ -1251,7 +1251,7 @@ namespace SnipSnip.Forms {
                 this.ImagePanel.Image = CaptureHelper.CaptureObjectOrWindow(this, Enums.MenuItems.Capture.CaptureWindowDelay);
             }
 
-            if(e.KeyData == Settings.Default.ShortcutEllipse) {
+            if(e.KeyData == Settings.Default.ShortcutEllipse && this.toggleButtonEllipse.Enabled) {
                 // Pen colour and size are reloaded from settings each time a shape tool starts, so
                 // option changes apply to the next use.
                 DrawingManager.PenColor = Settings.Default.CustomColor;
@@ -1270,7 +1270,7 @@ namespace SnipSnip.Forms {
                 this.PasteImageFromClipBoard( );
             }
 
-            if(e.KeyData == Settings.Default.ShortcutPen) {
+            if(e.KeyData == Settings.Default.ShortcutPen && this.toggleButtonPen.Enabled) {
                 DrawingManager.PenColor = Settings.Default.CustomColor;
                 DrawingManager.PenSize = ( int )Settings.Default.CustomToolSize;
                 this.toggleButtonPen.BooleanValue = !this.toggleButtonPen.BooleanValue;
@@ -1304,7 +1304,7 @@ namespace SnipSnip.Forms {
                 }
             }
 
-            if(e.KeyData == Settings.Default.ShortcutRectangle) {
+            if(e.KeyData == Settings.Default.ShortcutRectangle && this.toggleButtonRectangle.Enabled) {
                 DrawingManager.PenColor = Settings.Default.CustomColor;
                 DrawingManager.PenSize = ( int )Settings.Default.CustomToolSize;
                 this.toggleButtonRectangle.BooleanValue = !this.toggleButtonRectangle.BooleanValue;
@@ -1329,7 +1329,7 @@ namespace SnipSnip.Forms {
                 SaveHelper.SavePanelImageAs(this);
             }
 
-            if(e.KeyData == Settings.Default.ShortcutText) {
+            if(e.KeyData == Settings.Default.ShortcutText && this.toggleButtonText.Enabled) {
                 this.toggleButtonText.BooleanValue = !this.toggleButtonText.BooleanValue;
                 this.ToggleOffRibbonDrawingTools(this.toggleButtonText, "Text");
                 this.StartingDrawing(Graphics.FromImage(this.ActiveCapture.Image), this.toggleButtonText.BooleanValue);
