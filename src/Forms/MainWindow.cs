@@ -1020,9 +1020,9 @@ namespace SnipSnip.Forms {
             // A minimized state is stored as Normal, so the next launch never starts minimized.
             Settings.Default.WindowStateMaximized = this.WindowState == FormWindowState.Minimized ? FormWindowState.Normal : this.WindowState;
             Settings.Default.Save( );
-            if(this.updateThread != null) {
+            if(this.updateThread != null && !e.Cancel) {
                 // The update check runs on its own thread, so it is aborted here rather than left
-                // running after the window closes.
+                // running after the window closes; a cancelled close leaves it running.
                 this.updateThread.Abort( );
             }
 
