@@ -1149,6 +1149,11 @@ namespace SnipSnip.Forms {
                 // Uncheck all drawing tools
                 this.ToggleOffRibbonDrawingTools( );
             }
+
+            // A Graphics that no manager took is not needed.
+            if(!isToolChecked) {
+                graphicsObject.Dispose( );
+            }
         }
 
         private void ToggleCursor(Cursor cursor, bool enabled) {
