@@ -84,8 +84,8 @@ namespace SnipSnip.Forms
             try
             {
                 var request = WebRequest.Create(Const.UPDATE_CHECK_URL);
-                // 30000 ms is 30 seconds. A timeout surfaces as a WebException and is ignored
-                // below.
+                // 30000 ms is 30 seconds. A timeout surfaces as a WebException and is reported
+                // below only when the check is not quiet.
                 request.Timeout = 30000;
 
                 response = request.GetResponse();
@@ -137,9 +137,13 @@ namespace SnipSnip.Forms
             {
                 // Do nothing, caused by closing the dialog manually aborting the webrequest
             }
-            catch (WebException)
+            catch (WebException ex)
             {
-                // Do nothing, no internet connection
+                // No internet connection: only a check the user asked for says so.
+                if (quiet == false)
+                {
+                    MessageBox.Show(Const.DIALOG_ERROR_UPDATE_CHECK + ex.Message, AssemblyHelper.AssemblyTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
             catch (Exception ex)
             {
