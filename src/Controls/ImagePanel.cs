@@ -326,6 +326,7 @@ namespace SnipSnip.Controls
             trans.Translate(AutoScrollPosition.X/zoom, AutoScrollPosition.Y/zoom);
 
             e.Graphics.Transform = trans;
+            trans.Dispose();
             e.Graphics.InterpolationMode = interpolationMode;
 
             e.Graphics.DrawImage(image, new Rectangle(0, 0, image.Width, image.Height), 0, 0, image.Width, image.Height,

@@ -22,7 +22,8 @@ namespace SnipSnip.Helpers
 
             // Bitmap.Clone throws when the rectangle is empty after the intersection, for example
             // for a selection wholly outside the image.
-            using (System.Drawing.Bitmap i = new System.Drawing.Bitmap(imageToCrop.Clone(newCroppedSize, imageToCrop.PixelFormat)))
+            using (System.Drawing.Bitmap part = imageToCrop.Clone(newCroppedSize, imageToCrop.PixelFormat))
+            using (System.Drawing.Bitmap i = new System.Drawing.Bitmap(part))
             {
                 // Only the local parameter is reassigned; the caller's bitmap is not changed or
                 // disposed.
