@@ -22,9 +22,9 @@ namespace SnipSnip.Forms
             // matching this exact text.
             CaptureButton.Text = ContextMenuCaptureButton.Items[0].ToString();
             // The Checked value is loaded from settings before the CheckedChanged handler is
-            // attached, so the handler never runs for it; the enabled state is synced here
-            // instead.
-            NumericBoxDelaySeconds.Enabled = CheckboxDelayCapture.Checked;
+            // attached, so the handler never runs for it; it is run here for the icons and the
+            // enabled state instead.
+            CheckboxDelayCapture_CheckedChanged(this, EventArgs.Empty);
             
             this.form = form;
             // When the owner is minimized, centering on it would place the dialog badly, so the
