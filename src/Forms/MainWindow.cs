@@ -84,52 +84,52 @@ namespace SnipSnip.Forms {
 
         private void InitializeRibbon() {
 
-            this.ApplicationMenu = new RibbonApplicationMenu(this.ribbon, 1000);
+            this.ApplicationMenu = new RibbonApplicationMenu(this.ribbon, (uint)RibbonMarkupCommands.ApplicationMenu);
 
-            this.buttonSave = new RibbonButton(this.ribbon, 1003);
-            this.buttonSaveAs = new RibbonButton(this.ribbon, 1004);
-            this.buttonSettings = new RibbonButton(this.ribbon, 1005);
-            this.buttonAbout = new RibbonButton(this.ribbon, 1006);
-            this.buttonExit = new RibbonButton(this.ribbon, 1009);
-            this.buttonHelp = new RibbonButton(this.ribbon, 1010);
+            this.buttonSave = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonSave);
+            this.buttonSaveAs = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonSaveAs);
+            this.buttonSettings = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonSettings);
+            this.buttonAbout = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonAbout);
+            this.buttonExit = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonExit);
+            this.buttonHelp = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonHelp);
 
-            this.buttonCaptureAll = new RibbonButton(this.ribbon, 1110);
-            this.buttonCaptureArea = new RibbonButton(this.ribbon, 1111);
-            this.buttonCaptureWindow = new RibbonButton(this.ribbon, 1112);
-            this.buttonCaptureObject = new RibbonButton(this.ribbon, 1113);
-            this.buttonCaptureAllDelay = new RibbonButton(this.ribbon, 1118);
-            this.buttonCaptureAreaDelay = new RibbonButton(this.ribbon, 1119);
-            this.buttonCaptureWindowDelay = new RibbonButton(this.ribbon, 1120);
-            this.buttonCaptureObjectDelay = new RibbonButton(this.ribbon, 1121);
+            this.buttonCaptureAll = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonCaptureAll);
+            this.buttonCaptureArea = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonCaptureArea);
+            this.buttonCaptureWindow = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonCaptureWindow);
+            this.buttonCaptureObject = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonCaptureObject);
+            this.buttonCaptureAllDelay = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonCaptureAllDelay);
+            this.buttonCaptureAreaDelay = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonCaptureAreaDelay);
+            this.buttonCaptureWindowDelay = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonCaptureWindowDelay);
+            this.buttonCaptureObjectDelay = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonCaptureObjectDelay);
 
-            this.checkboxCursor = new RibbonCheckBox(this.ribbon, 1115);
-            this.checkboxLayeredWindows = new RibbonCheckBox(this.ribbon, 1116);
-            this.checkboxCleanBackground = new RibbonCheckBox(this.ribbon, 1117);
+            this.checkboxCursor = new RibbonCheckBox(this.ribbon, (uint)RibbonMarkupCommands.CheckboxCursor);
+            this.checkboxLayeredWindows = new RibbonCheckBox(this.ribbon, (uint)RibbonMarkupCommands.CheckboxLayeredWindows);
+            this.checkboxCleanBackground = new RibbonCheckBox(this.ribbon, (uint)RibbonMarkupCommands.CheckboxCleanBackground);
 
-            this.buttonZoomIn = new RibbonButton(this.ribbon, 1210);
-            this.buttonZoomOut = new RibbonButton(this.ribbon, 1211);
-            this.buttonZoomReset = new RibbonButton(this.ribbon, 1212);
+            this.buttonZoomIn = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonZoomIn);
+            this.buttonZoomOut = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonZoomOut);
+            this.buttonZoomReset = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonZoomReset);
 
-            this.buttonCopy = new RibbonButton(this.ribbon, 1323);
-            this.buttonPaste = new RibbonButton(this.ribbon, 1324);
+            this.buttonCopy = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonCopy);
+            this.buttonPaste = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonPaste);
 
-            this.checkboxPasteAsNew = new RibbonCheckBox(this.ribbon, 1325);
+            this.checkboxPasteAsNew = new RibbonCheckBox(this.ribbon, (uint)RibbonMarkupCommands.CheckboxPasteAsNew);
 
-            this.toggleButtonPen = new RibbonToggleButton(this.ribbon, 1310);
-            this.toggleButtonRectangle = new RibbonToggleButton(this.ribbon, 1311);
-            this.toggleButtonEllipse = new RibbonToggleButton(this.ribbon, 1312);
-            this.toggleButtonText = new RibbonToggleButton(this.ribbon, 1313);
-            this.toggleButtonCrop = new RibbonToggleButton(this.ribbon, 1314);
+            this.toggleButtonPen = new RibbonToggleButton(this.ribbon, (uint)RibbonMarkupCommands.ToggleButtonPen);
+            this.toggleButtonRectangle = new RibbonToggleButton(this.ribbon, (uint)RibbonMarkupCommands.ToggleButtonRectangle);
+            this.toggleButtonEllipse = new RibbonToggleButton(this.ribbon, (uint)RibbonMarkupCommands.ToggleButtonEllipse);
+            this.toggleButtonText = new RibbonToggleButton(this.ribbon, (uint)RibbonMarkupCommands.ToggleButtonText);
+            this.toggleButtonCrop = new RibbonToggleButton(this.ribbon, (uint)RibbonMarkupCommands.ToggleButtonCrop);
 
-            this.buttonResize = new RibbonButton(this.ribbon, 1315);
-            this.buttonTrim = new RibbonButton(this.ribbon, 1316);
-            this.dropdownButtonRotate = new RibbonDropDownButton(this.ribbon, 1317);
-            this.buttonRotate90 = new RibbonButton(this.ribbon, 1318);
-            this.buttonRotate270 = new RibbonButton(this.ribbon, 1319);
-            this.buttonFlipVertically = new RibbonButton(this.ribbon, 1320);
-            this.buttonFlipHorizontally = new RibbonButton(this.ribbon, 1321);
+            this.buttonResize = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonResize);
+            this.buttonTrim = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonTrim);
+            this.dropdownButtonRotate = new RibbonDropDownButton(this.ribbon, (uint)RibbonMarkupCommands.DropdownButtonRotate);
+            this.buttonRotate90 = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonRotate90);
+            this.buttonRotate270 = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonRotate270);
+            this.buttonFlipVertically = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonFlipVertically);
+            this.buttonFlipHorizontally = new RibbonButton(this.ribbon, (uint)RibbonMarkupCommands.ButtonFlipHorizontally);
 
-            this.dropdownColorPicker = new RibbonDropDownColorPicker(this.ribbon, 1322);
+            this.dropdownColorPicker = new RibbonDropDownColorPicker(this.ribbon, (uint)RibbonMarkupCommands.DropdownColorPicker);
 
             this.buttonSave.ExecuteEvent += this.buttonSave_ExecuteEvent;
             this.buttonSave.Enabled = this.SaveEnabled;
