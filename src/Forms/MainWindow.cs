@@ -710,7 +710,7 @@ namespace SnipSnip.Forms {
 
             this.undoManager = new UndoManager();
 
-            this.Text = SetTitleBarText();
+            this.Text = GetTitleBarText();
             this.FirstRun(Settings.Default.FirstRun);
             // The window icon is taken from the executable's own file when that file exists.
             if(File.Exists(Assembly.GetExecutingAssembly().Location)) {
@@ -794,7 +794,7 @@ namespace SnipSnip.Forms {
             }
         }
 
-        internal static string SetTitleBarText() {
+        internal static string GetTitleBarText() {
             string[] parameters = new string[] { "* ", SaveHelper.FullSavedImagePath, AssemblyHelper.AssemblyTitle };
             // Slot 0 starts as the unsaved marker and is overwritten here. The result is "* path -
             // title" while unsaved and "path - title" once saved.
@@ -948,16 +948,16 @@ namespace SnipSnip.Forms {
 
             switch(titleBarAction) {
                 case Enums.ImageManipulation.TitleBarAction.UpdateTitleBar:
-                    this.Text = SetTitleBarText();
+                    this.Text = GetTitleBarText();
                     break;
             }
         }
 
         internal void CheckForUpdate() {
-            DialogAbout debugAbout = new DialogAbout();
-            debugAbout.ShowInTaskbar = false;
-            debugAbout.CheckForUpdate(true);
-            debugAbout.Close( );
+            DialogAbout aboutDialog = new DialogAbout();
+            aboutDialog.ShowInTaskbar = false;
+            aboutDialog.CheckForUpdate(true);
+            aboutDialog.Close( );
         }
 
         protected override void OnLoad(EventArgs e) {
@@ -1481,8 +1481,8 @@ namespace SnipSnip.Forms {
                 if(this.drawingManager != null && this.toggleButtonText.BooleanValue) {
                     // The dialog is positioned in screen coordinates, while the text is drawn in
                     // image coordinates below.
-                    using(ToolDialogText textBox = new ToolDialogText(this.ImagePanel.PointToScreen(e.Location))) {
-                        textBox.ShowDialog( );
+                    using(ToolDialogText textDialog = new ToolDialogText(this.ImagePanel.PointToScreen(e.Location))) {
+                        textDialog.ShowDialog( );
                     }
 
                     // Empty input, such as a cancelled dialog, adds no undo state and marks

@@ -262,7 +262,7 @@ namespace SnipSnip.Helpers
 
                 imageIsSaved = true;
                 form.SaveEnabled = false;
-                form.Text    = MainWindow.SetTitleBarText();
+                form.Text    = MainWindow.GetTitleBarText();
             }
             catch (ArgumentException ex)
             {
