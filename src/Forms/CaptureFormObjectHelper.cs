@@ -62,9 +62,9 @@ namespace SnipSnip.Forms
         private User32Api.POINT cursorPoint;
 
         /// <summary>
-        ///     The globalCounter.
+        ///     The ticks counted while the delay runs.
         /// </summary>
-        private int globalCounter;
+        private int elapsedTicks;
 
         /// <summary>
         ///     private Timer timer.
@@ -151,8 +151,7 @@ namespace SnipSnip.Forms
             {
                 // WParam holds the id given at registration. The message still goes on to the base
                 // handler.
-                var hotControl = message.WParam;
-                if (hotControl.ToInt32() == CaptureHotKey)
+                if (message.WParam.ToInt32() == CaptureHotKey)
                 {
                     EndCapture(true);
                 }
@@ -181,8 +180,7 @@ namespace SnipSnip.Forms
         private static Keys GetRegularKeys(Keys key)
         {
             // Keys.KeyCode masks off the modifier bits, so Ctrl+Space yields Space.
-            var modifierKeyCode = key & Keys.KeyCode;
-            return modifierKeyCode;
+            return key & Keys.KeyCode;
         }
 
         /// <summary>
@@ -298,7 +296,7 @@ namespace SnipSnip.Forms
                 // The old highlight is cleared only when the cursor has moved to another window
                 // that is not this overlay. A window kept under the cursor is therefore not
                 // redrawn on every tick.
-                if (previousWindowHandle != IntPtr.Zero && (IntPtr)previousWindowHandle != windowHandle && windowHandle != Handle)
+                if (previousWindowHandle != IntPtr.Zero && previousWindowHandle != windowHandle && windowHandle != Handle)
                 {
                     HighlightHelper.Refresh(previousWindowHandle);
                 }
@@ -318,18 +316,18 @@ namespace SnipSnip.Forms
                     var windownameWidth = textSize.Width + addition;
 
                     var instrSize = TextRenderer.MeasureText(LabelInstructions.Text, LabelInstructions.Font);
-                    var instrutctionsWidth = instrSize.Width + LabelInstructions.Padding.Left + LabelInstructions.Padding.Right + (LabelInstructions.Location.X * 2);
+                    var instructionsWidth = instrSize.Width + LabelInstructions.Padding.Left + LabelInstructions.Padding.Right + (LabelInstructions.Location.X * 2);
 
                     // The overlay takes the width of the wider label plus its padding and equal
                     // left and right margins. For example, text 200 wide with padding 5+5 and X
                     // offset 12 gives 234.
-                    Width = windownameWidth > instrutctionsWidth ? windownameWidth : instrutctionsWidth;
+                    Width = windownameWidth > instructionsWidth ? windownameWidth : instructionsWidth;
                     Location = new Point(FindX(windowRectangle), FindY(windowRectangle));
                 }
 
                 if (delay)
                 {
-                    globalCounter++;
+                    elapsedTicks++;
                 }
             }
 
@@ -339,7 +337,7 @@ namespace SnipSnip.Forms
             // The delay in seconds becomes ticks by integer division, e.g. 3 seconds at 50 ms
             // gives 60 ticks. The counter rises by one per tick, so equality is met once, and
             // EndCapture then stops the timer.
-            if (globalCounter == ticks)
+            if (elapsedTicks == ticks)
             {
                 EndCapture(true);
             }
@@ -421,7 +419,7 @@ namespace SnipSnip.Forms
         }
 
         /// <summary>
-        ///     Eppend capture
+        ///     End capture
         /// </summary>
         /// <param name="success">
         ///     The success.
