@@ -54,9 +54,7 @@ namespace SnipSnip.Helpers
             {
                 // If the CaptureLayeredWindows setting is true, the capture includes layered windows (drop shadow).
                 // Otherwise, a plain source copy is used.
-                int rasterOperation = Properties.Settings.Default.CaptureLayeredWindows ? (int)(Enums.Gdi.TernaryRasterOperations.SRCCOPY | Enums.Gdi.TernaryRasterOperations.CAPTUREBLT) : (int)Enums.Gdi.TernaryRasterOperations.SRCCOPY;
-
-                return rasterOperation;
+                return Properties.Settings.Default.CaptureLayeredWindows ? (int)(Enums.Gdi.TernaryRasterOperations.SRCCOPY | Enums.Gdi.TernaryRasterOperations.CAPTUREBLT) : (int)Enums.Gdi.TernaryRasterOperations.SRCCOPY;
             }
         }
 
@@ -434,10 +432,10 @@ namespace SnipSnip.Helpers
                     if (ExternalAPIs.User32Api.GetIconInfo(icCur, out icInfo))
                     {
                         // Calculate the top left position of the cursor image.
-                        x = ci.Position.X - (int)icInfo.HotspotX;
+                        x = ci.Position.X - icInfo.HotspotX;
                         // Subtracting the hotspot gives the top-left corner of the cursor image.
                         // Example: a pointer at 500,300 with a hotspot of 10,10 draws at 490,290.
-                        y = ci.Position.Y - (int)icInfo.HotspotY;
+                        y = ci.Position.Y - icInfo.HotspotY;
 
                         // Make the position relative to the capture area
                         x = x - size.X;
