@@ -20,7 +20,7 @@ namespace SnipSnip.Helpers
         private static ImageFormat currentFileFormat;
         private static string previousFilePath;
         private static ImageFormat previousFileFormat;
-        private static SaveFileDialog dialogMainMenu;
+        private static SaveFileDialog saveFileDialog;
 		/// <summary>
 		/// Filled from the JPEG quality setting on every save, and may be changed through the
 		/// quality dialog before the encoder reads it.
@@ -126,24 +126,24 @@ namespace SnipSnip.Helpers
             {
                 currentFileName = IncrementFileName(currentFileName, currentFilePath, currentFileFormat);
 
-                dialogMainMenu				 = new SaveFileDialog();
-                dialogMainMenu.Filter		 = Const.FORMAT_1 + Const.FORMAT_SEPARATOR + Const.FORMAT_2 + Const.FORMAT_SEPARATOR + Const.FORMAT_3 + Const.FORMAT_SEPARATOR + Const.FORMAT_4 + Const.FORMAT_SEPARATOR + Const.FORMAT_5;
-                dialogMainMenu.FilterIndex	 = index;
-                dialogMainMenu.InitialDirectory = currentFilePath;
-                dialogMainMenu.FileName		 = currentFileName;
-                dialogMainMenu.Title			 = Const.DIALOG_SAVE_CAPTION;
+                saveFileDialog				 = new SaveFileDialog();
+                saveFileDialog.Filter		 = Const.FORMAT_1 + Const.FORMAT_SEPARATOR + Const.FORMAT_2 + Const.FORMAT_SEPARATOR + Const.FORMAT_3 + Const.FORMAT_SEPARATOR + Const.FORMAT_4 + Const.FORMAT_SEPARATOR + Const.FORMAT_5;
+                saveFileDialog.FilterIndex	 = index;
+                saveFileDialog.InitialDirectory = currentFilePath;
+                saveFileDialog.FileName		 = currentFileName;
+                saveFileDialog.Title			 = Const.DIALOG_SAVE_CAPTION;
 
-                DialogResult result = dialogMainMenu.ShowDialog();
+                DialogResult result = saveFileDialog.ShowDialog();
 
                 if (result == DialogResult.OK)
                 {
-                    currentFileFormat = imageFormats[dialogMainMenu.FilterIndex];
+                    currentFileFormat = imageFormats[saveFileDialog.FilterIndex];
                     // Everything before the last backslash counts as the folder; a name typed with
                     // subfolders therefore moves them into the path.
-                    currentFilePath   = dialogMainMenu.FileName.Substring(0, dialogMainMenu.FileName.LastIndexOf(Const.TEXT_BACKSLASH, StringComparison.Ordinal));
+                    currentFilePath   = saveFileDialog.FileName.Substring(0, saveFileDialog.FileName.LastIndexOf(Const.TEXT_BACKSLASH, StringComparison.Ordinal));
 
                     // Length is necessary to retrieve filename which might contain backslashes
-                    currentFileName   = dialogMainMenu.FileName.Substring(currentFilePath.Length, dialogMainMenu.FileName.Length - currentFilePath.Length);
+                    currentFileName   = saveFileDialog.FileName.Substring(currentFilePath.Length, saveFileDialog.FileName.Length - currentFilePath.Length);
                     currentFileName   = currentFileName.Replace(Const.TEXT_BACKSLASH, string.Empty);
 
                     // Cuts at the last dot, so the extension is taken from FilterIndex and not
