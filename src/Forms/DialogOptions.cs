@@ -70,7 +70,7 @@ namespace SnipSnip.Forms
                 }
                 else
                 {
-                    CloseForm();
+                    SaveSettings();
                 }
             }
             else
@@ -84,15 +84,15 @@ namespace SnipSnip.Forms
 
         private static bool HasIllegalCharacters(string pattern)
         {
-            var isValid = false;
+            var hasIllegalCharacters = false;
             if (pattern.Contains("<") || pattern.Contains(">") || pattern.Contains(":") || pattern.Contains("\"") || pattern.Contains("/") || pattern.Contains("\\") || pattern.Contains("|") || pattern.Contains("?") || pattern.Contains("*"))
             {
-                isValid = true;
+                hasIllegalCharacters = true;
             }
-            return isValid;
+            return hasIllegalCharacters;
         }
 
-        private static void CloseForm()
+        private static void SaveSettings()
         {
             Settings.Default.Save();
         }
@@ -159,7 +159,7 @@ namespace SnipSnip.Forms
         {
             var dialogResult = MessageBox.Show(this,
                                                string.Format(CultureInfo.InvariantCulture,
-                                                             (Const.OPTIONS_RESETDEFAULTS_WARNING_TEXT_LINE),
+                                                             Const.OPTIONS_RESETDEFAULTS_WARNING_TEXT_LINE,
                                                              Environment.NewLine, Environment.NewLine),
                                                AssemblyHelper.AssemblyTitle, MessageBoxButtons.YesNo,
                                                MessageBoxIcon.Exclamation,
