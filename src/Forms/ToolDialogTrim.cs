@@ -31,11 +31,11 @@ namespace SnipSnip.Forms
 
         private void BttOk_Click(object sender, EventArgs e)
         {
-            Point pHotspot = new Point(Convert.ToInt32(NumericBoxLeft.Value), Convert.ToInt32(NumericBoxTop.Value));
+            Point cropLocation = new Point(Convert.ToInt32(NumericBoxLeft.Value), Convert.ToInt32(NumericBoxTop.Value));
             // Width and height are what remains after subtracting both opposite margins; the
             // Maximum limits keep both at least 1, which Clone requires.
-            Size pSize = new Size(imageToBeCropped.Width - Convert.ToInt32(NumericBoxRight.Value) - Convert.ToInt32(NumericBoxLeft.Value), imageToBeCropped.Height - Convert.ToInt32(NumericBoxTop.Value) - Convert.ToInt32(NumericBoxBottom.Value));
-            Rectangle cropRectangle = new Rectangle(pHotspot, pSize);
+            Size cropSize = new Size(imageToBeCropped.Width - Convert.ToInt32(NumericBoxRight.Value) - Convert.ToInt32(NumericBoxLeft.Value), imageToBeCropped.Height - Convert.ToInt32(NumericBoxTop.Value) - Convert.ToInt32(NumericBoxBottom.Value));
+            Rectangle cropRectangle = new Rectangle(cropLocation, cropSize);
 
             // The copy keeps the capture's pixel format; the source bitmap is left unchanged.
             TrimmedImage = imageToBeCropped.Clone(cropRectangle, imageToBeCropped.PixelFormat);
