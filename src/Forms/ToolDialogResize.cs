@@ -56,7 +56,7 @@ namespace SnipSnip.Forms
             this.CboxMaintainRatio.Checked = true;
             // Example: a 1920 by 1080 capture gives a ratio of about 1.778. A zero-height image
             // would make this infinite or NaN.
-            this.aspectRatio = (double)this.imageToBeResized.Width / (double)this.imageToBeResized.Height;
+            this.aspectRatio = (double)this.imageToBeResized.Width / this.imageToBeResized.Height;
         }
 
         /// <summary>
